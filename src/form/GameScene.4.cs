@@ -5,10 +5,10 @@ namespace form
 	using mySystem.lib.geom;
 	using mySystem.ui;
 	using java.util;
-	using kairo.unity.graphics;
-	using kairo.unity.surface;
-	using kairo.unity.ui;
-	using kairo.unity.util;
+	using bririlin.unity.graphics;
+	using bririlin.unity.surface;
+	using bririlin.unity.ui;
+	using bririlin.unity.util;
 	using main;
     using script;
 	using resource;

@@ -3,18 +3,14 @@ using java.util;
 using main;
 using mySystem.lib.geom;
 using mySystem.lib.graphics;
-using mySystem.lib.util;
 using mySystem.ui;
 using objects;
 using resource;
 using script;
-using kairo.unity.scene;
-using kairo.unity.surface;
-using kairo.unity.ui;
+using bririlin.unity.surface;
+using bririlin.unity.ui;
 
-using Animator = kairo.unity.surface.Animator;
-using Graphics = kairo.unity.ui.Graphics;
-using Color = UnityEngine.Color;
+using Graphics = bririlin.unity.ui.Graphics;
 
 namespace form
 {

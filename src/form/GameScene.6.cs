@@ -5,7 +5,6 @@ using main;
 using mySystem;
 using mySystem.lib.counter;
 using mySystem.lib.geom;
-using mySystem.logic;
 using mySystem.ui;
 using UnityEngine;
 
@@ -114,7 +113,7 @@ namespace form
 				resource.EventWindow topEvent = null;
 				if (ap_.subEvent.Size() > 0)
 				{
-					topEvent = (resource.EventWindow)apdat_.subEvent.FirstElement();
+					topEvent = (resource.EventWindow)ap_.subEvent.FirstElement();
 				}
 				if (comic.rankHistory.Size() == 1 && topEvent != null && (topEvent.GetWindowType() == 41 || topEvent.GetWindowType() == 25))
 				{
@@ -558,7 +557,7 @@ namespace form
 					}
 					int px = j * 94 - i * 94;
 					int py = i * 47 + j * 47;
-					px -= j * 32;
+					px -= i * 32;
 					py += i * 16;
 					if (px < mapBBox.x)
 					{

@@ -1,6 +1,6 @@
 using System;
 
-using kairo;
+using bririlin;
 using Comic = resource.Comic;
 
 namespace form
@@ -9,7 +9,7 @@ namespace form
 	public partial class GameScene : MyFormBase
 	{
 		//座標データ表示
-		void DrawAdjustWalkPoint(kairo.unity.ui.Graphics g)
+		void DrawAdjustWalkPoint(bririlin.unity.ui.Graphics g)
 		{
 			if(main.AppData.DEBUG_INFO == true){
 				int x = ap_.mainCurPos_.x / 4096;	//タイル単位に直す
@@ -108,9 +108,9 @@ namespace form
 
 						int px = temp[temparray[i]].x + area.pos_.x;
 						int py = temp[temparray[i]].y + area.pos_.y;
-						int c = kairo.unity.ui.Graphics.GetColorOfRGB(255,0,0);
+						int c = bririlin.unity.ui.Graphics.GetColorOfRGB(255,0,0);
 						if(i!=0){
-							c = kairo.unity.ui.Graphics.GetColorOfRGB(0,0,255);
+							c = bririlin.unity.ui.Graphics.GetColorOfRGB(0,0,255);
 						}
 						g.SetColor(c);
 						mySystem.ui.GraphicsEx.DrawRectEx(g,px-1,py-1,3,3);
@@ -154,7 +154,7 @@ namespace form
 				}
 			}
 		}
-		void _drawRescueCar(kairo.unity.ui.Graphics g)
+		void _drawRescueCar(bririlin.unity.ui.Graphics g)
 		{
 			if(ap_.player.actionState[3] == 1){
 				return;
@@ -174,18 +174,18 @@ namespace form
 
 			mySystem.ui.GraphicsEx.DrawImageEx(g,ap_.getFloorSetImg().GetImg(spr.imageID),spr,-33,59);
 
-			if(kairo.unity.util.Language.English() == true){
+			if(bririlin.unity.util.Language.English() == true){
 				g.SetColor(255,237,36);
 				mySystem.ui.GraphicsEx.FillRectEx(g,18,87,45,13);
 				g.SetColor(112,136,0);
 
-				if(kairo.unity.util.Language.English() == true){
+				if(bririlin.unity.util.Language.English() == true){
 					mySystem.ui.GraphicsEx.SetFontSize(g,mySystem.ui.GraphicsEx.DEFUALT_FONT_SIZE-2);		//フォントサイズ
 				}
 
 				mySystem.ui.GraphicsEx.DrawStringEx(g,LT("入院中"),19,98,1);
 
-				if(kairo.unity.util.Language.English() == true){
+				if(bririlin.unity.util.Language.English() == true){
 					mySystem.ui.GraphicsEx.SetFontSize(g,mySystem.ui.GraphicsEx.DEFUALT_FONT_SIZE);		//フォントサイズ
 				}
 			}else{
@@ -194,13 +194,13 @@ namespace form
 				mySystem.ui.GraphicsEx.FillRectEx(g,25,87,37,13);
 				g.SetColor(112,136,0);
 
-				if(kairo.unity.util.Language.English() == true){
+				if(bririlin.unity.util.Language.English() == true){
 					mySystem.ui.GraphicsEx.SetFontSize(g,mySystem.ui.GraphicsEx.DEFUALT_FONT_SIZE-2);		//フォントサイズ
 				}
 
 				mySystem.ui.GraphicsEx.DrawStringEx(g,LT("入院中"),26,98,1);
 
-				if(kairo.unity.util.Language.English() == true){
+				if(bririlin.unity.util.Language.English() == true){
 					mySystem.ui.GraphicsEx.SetFontSize(g,mySystem.ui.GraphicsEx.DEFUALT_FONT_SIZE);		//フォントサイズ
 				}
 			}

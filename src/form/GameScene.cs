@@ -1,6 +1,6 @@
-using kairo;
-using kairo.unity;
-using kairo.unity.form;
+using bririlin;
+using bririlin.unity;
+using bririlin.unity.form;
 using mySystem.lib.geom;
 using mySystem.lib.counter;
 
@@ -73,7 +73,7 @@ namespace form
 		private Counter rescueAnimCnt_ = new Counter(3);
 		private Counter bedAnimCnt_ = new Counter(20);
 
-		private kairo.unity.graphics.Offscreen offscreenObject_ = null;
+		private bririlin.unity.graphics.Offscreen offscreenObject_ = null;
 
 		/* ピンチスケール用の仮数値 */
 		private int pinchScaleValue_ = 0;
@@ -164,7 +164,7 @@ namespace form
 			base.Init();
 
 			ap_ = main.AppData.GetInstance();
-    		gc_ = kairo.unity.ui.Canvas.GetInstance();
+    		gc_ = bririlin.unity.ui.Canvas.GetInstance();
 
 
             // The world is rebuilt from the saved layout only when loadFlag_ is 1; otherwise the
@@ -261,7 +261,7 @@ namespace form
 			// Created once and kept across later Init calls.
 			if( offscreenObject_ == null ) {
 		    	offscreenObject_ = 
-		    		kairo.unity.graphics.Offscreen.CreateOffscreen( DynamicRender, null, GetLayoutMethod, 0 );
+		    		bririlin.unity.graphics.Offscreen.CreateOffscreen( DynamicRender, null, GetLayoutMethod, 0 );
 		    }
 			
 			InitReader( meetingProductionType_ );

@@ -16,7 +16,6 @@ using mySystem.lib.counter;
 using main;
 using objects;
 using script;
-using system;
 
 namespace resource
 {

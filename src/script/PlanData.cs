@@ -1,0 +1,10 @@
+using System;
+
+namespace script
+{
+	public class PlanData
+	{
+		public string name_;
+		public int attribute_;
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace script
+{
+	public class RankingData
+	{
+		public string name_;
+		public long money_;
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace script
+{
+	public class TalkData
+	{
+		public string[] talkList;
+	}
+}
