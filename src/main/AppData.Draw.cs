@@ -48,12 +48,12 @@ namespace main
 			return new int[] { width, pass - 2 * digits.Length };
 		}
 
-		// A window frame of w x h with its title; y -1 centres it on the screen. The window's top
-		// left becomes the drawing offset for its contents.
+		// A window frame of w x h with its title; y -1 centres it in the 240 x 240 play area the
+		// scene sets the origin to. The window's top left becomes the offset for its contents.
 		public static void DrawWindow(Graphics g, int y, string title, int w, int h, int type, object icon, bool titleBar, bool closeMark)
 		{
-			int x = (surface.GameView.GetInstance().GetGameWidth() - w) / 2;
-			if (y == -1) y = (surface.GameView.GetInstance().GetGameHeight() - h) / 2;
+			int x = (0xf0 - w) / 2;
+			if (y == -1) y = (0xf0 - h) / 2;
 			GraphicsEx.SetOffsetPos(x, y);
 			g.SetColor(GraphicsEx.DEFAULT_COLOR_WHITE);
 			GraphicsEx.FillRectEx(g, 0, 0, w, h);
@@ -77,7 +77,7 @@ namespace main
 		public void FillScreen2(Graphics g, int color, int alpha)
 		{
 			g.SetColor(color & 0xffffff | (alpha & 0xff) << 24);
-			g.FillRect(0, 0, surface.GameView.GetInstance().GetGameWidth(), surface.GameView.GetInstance().GetGameHeight());
+			g.FillRect(-g.GetOriginX(), -g.GetOriginY(), surface.GameView.GetInstance().GetGameWidth(), surface.GameView.GetInstance().GetGameHeight());
 		}
 	}
 }

@@ -652,9 +652,10 @@ namespace resource
 			Player p = ap_.player;
 			if (winExeNum_ == 1)
 			{
-				int b = ListPro(ITEM_PRICE.Length, 6);
+				int b = ListPro(ap_.shopList_.Length, 6);
 				if (b == -1) Go(0);
 				if (b < 0) return false;
+				b = ap_.shopList_[b];
 				if (p.haveMoney < ITEM_PRICE[b])
 				{
 					Dialog("お金が足りません");
@@ -699,10 +700,10 @@ namespace resource
 			string[] rows;
 			if (winExeNum_ == 1)
 			{
-				rows = new string[ITEM_PRICE.Length];
+				rows = new string[ap_.shopList_.Length];
 				for (int i = 0; i < rows.Length; i++)
 				{
-					rows[i] = BririlinText.LT("アイテム<0>", i + 1) + "  " + BririlinText.LT("<0>万円", ITEM_PRICE[i]);
+					rows[i] = BririlinText.LT("アイテム<0>", ap_.shopList_[i] + 1) + "  " + BririlinText.LT("<0>万円", ITEM_PRICE[ap_.shopList_[i]]);
 				}
 				DrawSerialList(g, BririlinText.LT("買い物"), null, rows, 6);
 				return;
