@@ -602,7 +602,7 @@ namespace resource
 			if (r == -1) return true;
 			if (r == 0)
 			{
-				ap_.Save(true);
+				ap_.Save(false);
 				Dialog("セーブしました");
 			}
 			if (r == 1) s[0] = 1 - s[0];
