@@ -26,7 +26,6 @@ namespace resource
 		public const int TYPE_DIALOG = 2;
 		public const int TYPE_CREATE = 3;
 		public const int TYPE_MAIN_MENU = 4;
-		public const int TYPE_GO_OUT = 5;
 		public const int TYPE_PROBLEM = 6;
 		public const int TYPE_DISMISS_ASSI = 7;
 		public const int TYPE_INFO = 8;
@@ -97,7 +96,6 @@ namespace resource
 		private int[] winFocus_;
 		private int scrollFocus_;
 		private EventWindow dialog_;
-		private bool highSpeed_;
 		public int[] problemNewWait_;
 		public bool refreshBackImgFlag_;
 		public long eventPayPrice_;
@@ -153,10 +151,9 @@ namespace resource
 			return Process(false);
 		}
 
-		// highSpeed: the extra step of a fast frame (the main loop runs the work window twice)
-		public bool Process(bool highSpeed)
+		// GameScene passes true on the second clock step of a fast frame; every step runs alike.
+		public bool Process(bool secondStep)
 		{
-			highSpeed_ = highSpeed;
 			if (dialog_ != null)
 			{
 				if (dialog_.Process()) dialog_ = null;
@@ -175,7 +172,6 @@ namespace resource
 				case TYPE_MAIN_MENU: ret = ProMainMenu(); break;
 				case TYPE_CREATE: ret = ProCreate(); break;
 				case TYPE_BRINGING: ret = ProBringing(); break;
-				case TYPE_GO_OUT: ret = ProGoOut(); break;
 				case TYPE_GO_OUT_HOME: ret = ProGoOutHome(); break;
 				case TYPE_PROBLEM: ret = ProProblem(); break;
 				case TYPE_FIND_ASSI: ret = ProFindAssi(); break;
@@ -223,7 +219,6 @@ namespace resource
 				case TYPE_MAIN_MENU: DrawMainMenu(g); break;
 				case TYPE_CREATE: DrawCreate(g); break;
 				case TYPE_BRINGING: DrawBringing(g); break;
-				case TYPE_GO_OUT: DrawGoOut(g); break;
 				case TYPE_GO_OUT_HOME: DrawGoOutHome(g); break;
 				case TYPE_PROBLEM: DrawProblem(g); break;
 				case TYPE_FIND_ASSI: DrawFindAssi(g); break;

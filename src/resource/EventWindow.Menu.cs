@@ -250,8 +250,6 @@ namespace resource
 		}
 
 		//----- going out: 0 the places (in subEvent), then the work window: 1 going, 2 result, 3 way home
-		private bool ProGoOut() { return ProGoOutHome(); }
-		private void DrawGoOut(Graphics g) { DrawGoOutHome(g); }
 
 		private bool ProGoOutHome()
 		{

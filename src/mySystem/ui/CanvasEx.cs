@@ -17,7 +17,7 @@ namespace mySystem.ui
 		// a .. b inclusive, either order
 		public static int GetRand(Canvas canvas, int a, int b) { return rand_.Next(Math.Min(a, b), Math.Max(a, b) + 1); }
 
-		public static string CommaSeparate(long value) { return value.ToString("#,0"); }
+		public static string CommaSeparate(long value) { return value.ToString("#,0", System.Globalization.CultureInfo.InvariantCulture); }
 
 		public static void ShowDialog(string title, string text) { Log.Info(title + " " + text); }
 	}
