@@ -118,6 +118,8 @@ namespace Tests
 		{
 			Comic c = NewComic(12, 0);
 			EventWindow w = Open(EventWindow.CreateSerialEvent(-1, ap_.seEvent_[0], c, Pub(3)));
+			TestGame.Frames(view_, 2);
+			Assert.Same(w, Top());
 			Assert.Equal(0, c.param_[0]);
 			Close(w);
 			Assert.Equal(10, c.param_[0]);

@@ -84,7 +84,9 @@ namespace main
 
 		static SerialEvent Se(int attr, int num, int mode, int ratio, int[][] term, int[][] move, string text)
 		{
-			return new SerialEvent { attribute_ = attr, exeNum_ = num, exeRatio_ = V(mode, ratio), exeTime_ = V(9, 20), termScr_ = term, moveScr_ = move, moveStr_ = new string[] { LT(text) } };
+			SerialEvent se = new SerialEvent { attribute_ = attr, exeNum_ = num, exeRatio_ = V(mode, ratio), exeTime_ = V(9, 20), termScr_ = term, moveScr_ = move };
+			se.scrWindow_.AddElement(LT(text));
+			return se;
 		}
 
 		public void LoadData()

@@ -21,9 +21,8 @@ namespace script
 		// {first hour, last hour}
 		public int[] exeTime_;
 		public string[] repParam_ = new string[0];
-		public Vector scrWindow_ = new Vector();
 		// lines the publisher says when the event's moves run
-		public string[] moveStr_;
+		public Vector scrWindow_ = new Vector();
 		public int[][] termScr_;
 		public int[][] moveScr_;
 
