@@ -96,7 +96,7 @@ namespace main
 			nextGameAssiLv = new byte[assiData_.Length];
 		}
 
-		private static int[] Fill(int[] a, int v)
+		public static int[] Fill(int[] a, int v)
 		{
 			IntArrayStartSetData(a, v);
 			return a;

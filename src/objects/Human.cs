@@ -324,11 +324,13 @@ namespace objects
 			return free;
 		}
 
-		private bool Registered(int id)
+		// an assistant with this id works in the studio
+		public static bool Registered(int id)
 		{
-			for (int i = 0; i < ap_.human_.Size(); i++)
+			AppData ap = AppData.GetInstance();
+			for (int i = 0; i < ap.human_.Size(); i++)
 			{
-				Human h = (Human)ap_.human_.ElementAt(i);
+				Human h = (Human)ap.human_.ElementAt(i);
 				if (h.defType_ == 1 && h.assistantID_ == id) return true;
 			}
 			return false;

@@ -165,7 +165,7 @@ namespace resource
 				case TYPE_EVENT: case TYPE_DIALOG: case TYPE_GET_EXP: case TYPE_GET_STATE: case TYPE_TROPHY:
 				case TYPE_NEW_FIND: case TYPE_CONFIDENCE_CHANGE: case TYPE_GENERAL_REPORT: case TYPE_PARAM_UP:
 				case TYPE_PLAY_POINT: case TYPE_EVALUATION: case TYPE_SALE_COMIC: case TYPE_FANLETTER_EVENT:
-				case TYPE_TALK: ret = ProMessage(); break;
+				case TYPE_TALK: case TYPE_DELIVERY: case TYPE_RECIEVE_SERIAL: case TYPE_NEXT_SERIAL: ret = ProMessage(); break;
 				case TYPE_POPUP: ret = ProPopup(); break;
 				case TYPE_READ_ONE_RESULT: ret = ProReadOneResult(); break;
 				case TYPE_SERIAL_EVENT: ret = ProSerialEvent(); break;
@@ -183,11 +183,8 @@ namespace resource
 				case TYPE_SELECT_COMMAND: ret = ProSelectCommand(); break;
 				case TYPE_USE_ITEM: ret = ProUseItem(); break;
 				case TYPE_REQUEST: ret = ProRequest(); break;
-				case TYPE_DELIVERY: ret = ProDelivery(); break;
 				case TYPE_DEAD_LINE: ret = ProDeadLine(); break;
-				case TYPE_RECIEVE_SERIAL: ret = ProRecieveSerial(); break;
 				case TYPE_KNOW_EVENT: ret = ProKnowEvent(); break;
-				case TYPE_NEXT_SERIAL: ret = ProNextSerial(); break;
 				case TYPE_AWARD_RACE: ret = ProAwardRace(); break;
 				case TYPE_TITLE: ret = ProTitle(); break;
 				case TYPE_DEBUG: ret = ProDebug(); break;
@@ -215,7 +212,8 @@ namespace resource
 				case TYPE_EVENT: case TYPE_DIALOG: case TYPE_GET_EXP: case TYPE_GET_STATE: case TYPE_TROPHY:
 				case TYPE_NEW_FIND: case TYPE_CONFIDENCE_CHANGE: case TYPE_GENERAL_REPORT: case TYPE_PARAM_UP:
 				case TYPE_PLAY_POINT: case TYPE_EVALUATION: case TYPE_SALE_COMIC: case TYPE_FANLETTER_EVENT:
-				case TYPE_TALK: case TYPE_POPUP: case TYPE_READ_ONE_RESULT: case TYPE_SERIAL_EVENT: DrawMessage(g); break;
+				case TYPE_TALK: case TYPE_POPUP: case TYPE_READ_ONE_RESULT: case TYPE_SERIAL_EVENT:
+				case TYPE_DELIVERY: case TYPE_DEAD_LINE: case TYPE_RECIEVE_SERIAL: case TYPE_KNOW_EVENT: case TYPE_NEXT_SERIAL: case TYPE_AWARD_RACE: DrawMessage(g); break;
 				case TYPE_MAIN_MENU: DrawMainMenu(g); break;
 				case TYPE_CREATE: DrawCreate(g); break;
 				case TYPE_BRINGING: DrawBringing(g); break;
@@ -230,12 +228,6 @@ namespace resource
 				case TYPE_SELECT_COMMAND: DrawSelectCommand(g); break;
 				case TYPE_USE_ITEM: DrawUseItem(g); break;
 				case TYPE_REQUEST: DrawRequest(g); break;
-				case TYPE_DELIVERY: DrawDelivery(g); break;
-				case TYPE_DEAD_LINE: DrawDeadLine(g); break;
-				case TYPE_RECIEVE_SERIAL: DrawRecieveSerial(g); break;
-				case TYPE_KNOW_EVENT: DrawKnowEvent(g); break;
-				case TYPE_NEXT_SERIAL: DrawNextSerial(g); break;
-				case TYPE_AWARD_RACE: DrawAwardRace(g); break;
 				case TYPE_TITLE: DrawTitle(g); break;
 				case TYPE_DEBUG: DrawDebug(g); break;
 				case TYPE_GROW_UP: DrawGrowUp(g); break;

@@ -417,13 +417,7 @@ namespace resource
 			}
 			for (int i = 0; i < ap.assiData_.Length; i++)
 			{
-				bool has = false;
-				for (int j = 0; j < ap.human_.Size(); j++)
-				{
-					Human h = (Human)ap.human_.ElementAt(j);
-					has |= h.GetDefType() == 1 && h.assistantID_ == i;
-				}
-				if (ap.player.openAssi_[i] == 0 && !has) o.menuList_.AddElement(i);
+				if (ap.player.openAssi_[i] == 0 && !Human.Registered(i)) o.menuList_.AddElement(i);
 			}
 			o.winExeNum_ = o.menuList_.Size() == 0 ? 0 : hired < desks ? 1 : 2;
 			return o;

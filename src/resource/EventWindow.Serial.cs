@@ -124,9 +124,6 @@ namespace resource
 			return o;
 		}
 
-		private bool ProDelivery() { return ProMessage(); }
-		private void DrawDelivery(Graphics g) { DrawMessage(g); }
-
 		// delivery: handed over by the author, not fetched on the day
 		public static EventWindow CreateDeadLine(int after, bool delivery)
 		{
@@ -156,8 +153,6 @@ namespace resource
 			return true;
 		}
 
-		private void DrawDeadLine(Graphics g) { DrawMessage(g); }
-
 		// the episode is printed: its reader rank joins the history and its fee is paid on closing
 		public static EventWindow CreateRecieveSerial(int after, Publisher pub, Comic comic)
 		{
@@ -173,9 +168,6 @@ namespace resource
 				+ "\n" + BririlinText.LT("原稿料<0>万円を入手", ret[1]);
 			return o;
 		}
-
-		private bool ProRecieveSerial() { return ProMessage(); }
-		private void DrawRecieveSerial(Graphics g) { DrawMessage(g); }
 
 		// the readers' response: the effect joins the history and works on the next episode
 		public static EventWindow CreateKnowEvent(int after, Comic comic)
@@ -203,8 +195,6 @@ namespace resource
 			if (k != int.MinValue) SerialEvent.MoveAnalysis(ap_.subEvent, ap_.knowEffect_[k].moveScr_, null, serComic_, serPub_, false);
 			return true;
 		}
-
-		private void DrawKnowEvent(Graphics g) { DrawMessage(g); }
 
 		public static EventWindow CreateNextSerial(int after)
 		{
@@ -249,9 +239,6 @@ namespace resource
 			return o;
 		}
 
-		private bool ProNextSerial() { return ProMessage(); }
-		private void DrawNextSerial(Graphics g) { DrawMessage(g); }
-
 		// odd months judge the nomination, even months the prize of a nominated serial; here on demand
 		public static EventWindow CreateAwardRace(int after, Publisher pub, Comic comic)
 		{
@@ -273,8 +260,6 @@ namespace resource
 			p.nominatFlag_ = c.nominationFlag_ = (!win && ok) ? 0 : 1;
 			return true;
 		}
-
-		private void DrawAwardRace(Graphics g) { DrawMessage(g); }
 
 		// the card after the game is cleared; select starts a new game
 		public static EventWindow CreateTitle(int after, int n)
@@ -314,12 +299,9 @@ namespace resource
 
 		private bool ProDebug()
 		{
-			gc_.SetSoftLabel("", BririlinText.LT("戻る"), null, null);
-			if (CanvasEx.GetKeyD(gc_, 4194304)) return true;
-			winFocus_[0] = FocusPro(winFocus_[0], AppData.debugFlag_.Length, 1);
-			scrollFocus_ = AppData.Clamp(scrollFocus_, winFocus_[0] - 7, winFocus_[0]);
-			if (CanvasEx.GetKeyD(gc_, 1048576)) AppData.debugFlag_[winFocus_[0]] = !AppData.debugFlag_[winFocus_[0]];
-			return false;
+			int r = ListPro(AppData.debugFlag_.Length, 8);
+			if (0 <= r) AppData.debugFlag_[r] = !AppData.debugFlag_[r];
+			return r == -1;
 		}
 
 		private void DrawDebug(Graphics g)

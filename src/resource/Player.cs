@@ -77,8 +77,8 @@ namespace resource
 			}
 			requestState_ = new int[pubMax];
 			openCompany_ = new int[ap.publishData_[myRoad_].Length];
-			openTrophy_ = Filled(ap.trophyList_.Length, 1);
-			openAssi_ = Filled(Math.Max(48, ap.assiData_.Length), 1);
+			openTrophy_ = AppData.Fill(new int[ap.trophyList_.Length], 1);
+			openAssi_ = AppData.Fill(new int[Math.Max(48, ap.assiData_.Length)], 1);
 			for (int i = 0; i < 3; i++)
 			{
 				openAssi_[i] = 0;
@@ -112,16 +112,6 @@ namespace resource
 			{
 				watchItemAllTime[i] = new int[ap.objData_[i].Length];
 			}
-		}
-
-		private static int[] Filled(int n, int v)
-		{
-			int[] a = new int[n];
-			for (int i = 0; i < n; i++)
-			{
-				a[i] = v;
-			}
-			return a;
 		}
 
 		public int GetForwardHour()
@@ -202,9 +192,10 @@ namespace resource
 				{
 					continue;
 				}
-				foreach (int[] e in ap.dataList_[obj.item_.effectNum_])
+				ap.GetDataList(obj.item_.effectNum_);
+				foreach (int[] e in ap.growUpParam_)
 				{
-					if (e[0] < equip_.Length)
+					if (e != null)
 					{
 						equip_[e[0]] += e[1];
 					}
