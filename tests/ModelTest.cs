@@ -5,6 +5,7 @@ using main;
 using objects;
 using resource;
 using script;
+using surface;
 using Xunit;
 
 namespace Tests
@@ -153,6 +154,58 @@ namespace Tests
 			serial.ParamPro();
 			Assert.Equal(12, serial.comicState_);
 			Assert.Equal(0, serial.createEndFlag_);
+		}
+
+		// at the end no drawer spawns a new icon, so the comic finishes and the clock moves on
+		[Fact]
+		public void ThreeDrawersAtTheEndLetTheClockMoveOn()
+		{
+			GameView v = TestGame.Quiet();
+			Ap.human_.AddElement(new Human(1) { assistantID_ = 0 });
+			Ap.human_.AddElement(new Human(1) { assistantID_ = 1 });
+			var c = new Comic { comicState_ = 1, createID_ = 1, createNowPeriod_ = 40, createEndPeriod_ = 40 };
+			Ap.comicList_.AddElement(c);
+			Ap.player.actionState[1] = 0;
+			for (int i = 0; i < 3; i++)
+			{
+				var h = (Human)Ap.human_.ElementAt(i);
+				h.animState_ = 8;
+				for (int k = 0; k < 30; k++) h.FrmProcess();
+				Assert.Null(h.comicAddParamObj_);
+			}
+			int step = Ap.player.stateList[6];
+			v.Update();
+			Assert.Equal(4, c.comicState_);
+			Assert.NotEqual(step, Ap.player.stateList[6]);
+		}
+
+		// drawing steps of a comic of 20 with the author (and who else is given) at the desk
+		static Comic Draw(int knowledge, int steps, params Human[] others)
+		{
+			TestGame.Quiet();
+			foreach (Human h in others) Ap.human_.AddElement(h);
+			Ap.GetPlayerHuman().animState_ = 8;
+			Ap.player.actionState[1] = 0;
+			Ap.player.stateList[8] = knowledge;
+			var c = new Comic { comicState_ = 1, createEndPeriod_ = 20 };
+			for (int i = 0; i < steps; i++) c.ParamPro();
+			return c;
+		}
+
+		[Fact]
+		public void WithoutKnowledgeTheComicIsDrawnToItsEndAndGainsNothing()
+		{
+			var c = Draw(0, 21);
+			Assert.Equal(4, c.comicState_);
+			Assert.Equal(new int[4], c.param_);
+		}
+
+		[Fact]
+		public void AnAssistantAtTheDeskAddsItsParams()
+		{
+			var c = Draw(30, 1, new Human(1) { assistantID_ = 2, animState_ = 8 }, new Human(1) { assistantID_ = 3 });
+			int[] t = Ap.player.GetTotalParam(), a = Ap.assiData_[2].param_;
+			Assert.Equal(new[] { t[1] + a[0], t[2] + a[1], t[3] + a[2], t[4] + a[3] }, c.param_);
 		}
 
 		[Fact]

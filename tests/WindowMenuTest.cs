@@ -125,6 +125,20 @@ namespace Tests
 			Assert.Null(Ap.workWindow_);
 			Assert.Equal(30 + gain, P.stateList[8]);
 		}
+		[Fact]
+		public void TheAuthorIsAwayWhileOut()
+		{
+			GameView v = Game(0);
+			Ap.comicList_.AddElement(new Comic { comicState_ = 1, createID_ = 1, createEndPeriod_ = 1000 });
+			P.actionState[1] = 0;
+			Menu(v, 1);
+			Pick(v, 0);
+			int stamina = P.physicalPoint_;
+			Until(v, () => !P.forwardClockFlag);
+			Assert.Equal(4, ((Human)Ap.human_.ElementAt(0)).actionState);
+			Assert.Equal(stamina, P.physicalPoint_);
+		}
+
 		[Theory]
 		[InlineData(20, 30, 100)]
 		[InlineData(500, 50, 100)]
@@ -288,6 +302,58 @@ namespace Tests
 			Pick(v, 0);
 			Assert.Equal(skill + 1, P.skillState[0]);
 			Assert.Null(o.item_);
+		}
+
+		[Fact]
+		public void TotalsFollowTheItemsPlacedNowAfterUseAndDiscard()
+		{
+			GameView v = Game(0);
+			RoomObject o = Furniture();
+			int[] skill = (int[])P.skillState.Clone();
+			o.item_ = new RoomItem(o, 0);
+			P.UpdateEquip();
+			Ap.subEvent.AddElement(EW.CreateUseItem(-1, o, 0));
+			Pick(v, 0);
+			Assert.Equal(skill[0] + 1, P.GetTotalParam()[0]);
+			T.Press(v, T.SELECT);
+			o.item_ = new RoomItem(o, 1);
+			P.UpdateEquip();
+			Ap.subEvent.AddElement(EW.CreateUseItem(-1, o, 0));
+			T.Press(v, T.SOFT1);
+			Pick(v, 1);
+			Assert.Null(o.item_);
+			Assert.Equal(skill[1], P.GetTotalParam()[1]);
+		}
+
+		[Fact]
+		public void TheKnowledgeItemGivesKnowledge()
+		{
+			GameView v = Game(0);
+			RoomObject o = Furniture();
+			o.item_ = new RoomItem(o, 7);
+			P.stateList[8] = 0;
+			Ap.subEvent.AddElement(EW.CreateUseItem(-1, o, 2));
+			Pick(v, 0);
+			Assert.Null(o.item_);
+			Assert.Equal(1, P.stateList[8]);
+		}
+
+		[Fact]
+		public void APlanFoundAtRankThreeIsOfferedAtCreation()
+		{
+			GameView v = Game(0);
+			java.util.Vector find = new java.util.Vector();
+			Ap.rankData_[3].GetList(find, 1);
+			Ap.subEvent.AddElement(EW.CreateNewFind(-1, find));
+			Assert.Equal(0, P.openPlan_[1]);
+			T.Press(v, T.SELECT);
+			Menu(v, 0);
+			Pick(v, 0);
+			Pick(v, 1);
+			Pick(v, 2);
+			Assert.Equal(EW.TYPE_CREATE, TopType);
+			Pick(v, 1);
+			Assert.Equal(1, ((Comic)Ap.comicList_.ElementAt(0)).planHistory_[1]);
 		}
 
 		[Fact]

@@ -67,7 +67,7 @@ namespace main
 		public PlanData[] planData_;
 		public ComicData[] comTheme_;
 		public ComicData[] comStage_;
-		// item effects: rows {param, amount}; param 0-5 skillState, 8 deadline help
+		// item and find effects: rows {param, amount}; param 0-5 skillState, 8 knowledge (stateList[8]), 9 opens plan amount (a find)
 		public int[][][] dataList_;
 		public GoOutData[] goOutData_;
 		public int[][] growUpParam_;
@@ -154,7 +154,8 @@ namespace main
 				int k = i % 11;
 				RankData rd = new RankData { mode_ = i / 11, rank_ = k, name_ = LT("ランク<0>", k) };
 				rd.termScr_ = k == 0 ? R(V(0, 0)) : k == 1 ? R(V(2, 1)) : R(V(1, (k - 1) * (k - 1) * 20000), V(2, Math.Min(3 + k / 2, 8)));
-				rd.moveScr_ = k == 0 ? R(V(3, 3), V(4, 3)) : k <= 2 ? R(V(1, k - 1), V(3, k + 3), V(4, k + 3)) : R(V(1, (k - 1) % 7));
+				// ranks 3 to 10 also find plans 1 to 8 (effects 8 to 15)
+				rd.moveScr_ = k == 0 ? R(V(3, 3), V(4, 3)) : k <= 2 ? R(V(1, k - 1), V(3, k + 3), V(4, k + 3)) : R(V(1, (k - 1) % 7), V(1, 5 + k));
 				rankData_[i] = rd;
 			}
 
@@ -202,6 +203,7 @@ namespace main
 			dataList_ = new int[][][] {
 				R(V(0, 1)), R(V(1, 1)), R(V(2, 1)), R(V(3, 1)), R(V(4, 1)), R(V(5, 1)),
 				R(V(0, 1), V(1, 1), V(2, 1)), R(V(8, 1)),
+				R(V(9, 1)), R(V(9, 2)), R(V(9, 3)), R(V(9, 4)), R(V(9, 5)), R(V(9, 6)), R(V(9, 7)), R(V(9, 8)),
 			};
 
 			string[] place = { "図書館", "本屋", "温泉", "アルバイト", "映画館", "遊園地", "海", "街歩き" };
@@ -216,6 +218,7 @@ namespace main
 			}
 		}
 
+		// growUpParam_ gets the skill rows of the effect (others null); a knowledge row is given at once
 		public void GetDataList(int effect)
 		{
 			int[][] d = dataList_[effect];
@@ -223,6 +226,7 @@ namespace main
 			for (int i = 0; i < d.Length; i++)
 			{
 				growUpParam_[i] = d[i][0] < 6 ? d[i] : null;
+				if (d[i][0] == 8) player.stateList[8] += d[i][1];
 			}
 		}
 	}

@@ -134,11 +134,11 @@ namespace main
 			return r != null && r.floorType_ != -1;
 		}
 
-		// The items the shop offers this month: up to four effect numbers of dataList_, drawn anew each time.
+		// The items the shop offers this month: up to four effect numbers of dataList_ that have a price, drawn anew each time.
 		public int[] shopList_ = new int[0];
 		public void UpDataShopList()
 		{
-			shopList_ = Enumerable.Range(0, dataList_.Length).OrderBy(e => Random(1000)).Take(4).OrderBy(e => e).ToArray();
+			shopList_ = Enumerable.Range(0, EventWindow.ITEM_PRICE.Length).OrderBy(e => Random(1000)).Take(4).OrderBy(e => e).ToArray();
 		}
 
 		public void UpDataRanking()

@@ -11,7 +11,7 @@ using bririlin.unity.util;
 
 namespace objects
 {
-	// actionState: 0 free, 1 at the desk, 2 in bed, 4 away (hospital), 6 watching an object
+	// actionState: 0 free, 1 at the desk, 2 in bed, 4 away (hospital or out), 6 watching an object
 	// animState_: 0-3 walking, 4-7 standing (by direction), 8-11 drawing at the desk (desk angle), 12 asleep
 	public class Human
 	{
@@ -87,7 +87,7 @@ namespace objects
 					moveWait_ = 60;
 				}
 			}
-			if (8 <= animState_ && animState_ <= 11 && ap_.player.actionState[1] == 0 && comicAddParamObj_ == null && 30 <= ++paramWait_)
+			if (8 <= animState_ && animState_ <= 11 && ap_.player.actionState[1] == 0 && comicAddParamObj_ == null && !DrawnToEnd() && 30 <= ++paramWait_)
 			{
 				paramWait_ = 0;
 				comicAddParamObj_ = new ObjectBase(96, 11, AppData.Random(4) * 8, 7, 7, pos_.x / 4096 + 8, pos_.y / 4096 - 8, 0, -1, 30);
@@ -95,11 +95,24 @@ namespace objects
 			if (actionState != 2) drawPos_.SetPos(pos_.x / 4096, pos_.y / 4096);
 		}
 
+		// the comic being drawn (the last in state 1 or 12) has reached its end
+		private bool DrawnToEnd()
+		{
+			Comic c = null;
+			for (int i = 0; i < ap_.comicList_.Size(); i++)
+			{
+				Comic e = (Comic)ap_.comicList_.ElementAt(i);
+				if (e.comicState_ == 1 || e.comicState_ == 12) c = e;
+			}
+			return c == null || c.createEndPeriod_ <= c.createNowPeriod_;
+		}
+
 		// walks to the task of the moment; true while the author is still on the way to the desk or bed
 		public bool MoveProcess()
 		{
 			Player p = ap_.player;
-			if (defType_ == 0 && p.actionState[3] == 0)
+			// in hospital or out (the go-out work window): away from the studio
+			if (defType_ == 0 && (p.actionState[3] == 0 || p.actionState[2] == 0))
 			{
 				if (actionState != 4)
 				{

@@ -46,7 +46,8 @@ namespace resource
 			planHistory_ = new int[ap.planData_.Length];
 		}
 
-		// one step of drawing: each 5% of progress uses 1 knowledge and adds the author's skills
+		// one step of drawing: each 5% of progress uses 1 knowledge and adds the author's skills and the params of
+		// the assistants drawing at their desks; without knowledge the drawing goes on and adds nothing
 		public void ParamPro()
 		{
 			AppData ap = AppData.GetInstance();
@@ -58,13 +59,13 @@ namespace resource
 			if (createNowPeriod_ < createEndPeriod_)
 			{
 				int anim = ap.GetPlayerHuman().animState_;
-				if (anim < 8 || 11 < anim || p.stateList[8] <= 0)
+				if (anim < 8 || 11 < anim)
 				{
 					return;
 				}
 				int step = createNowPeriod_ * 20 / createEndPeriod_;
 				createNowPeriod_++;
-				if (createNowPeriod_ * 20 / createEndPeriod_ != step)
+				if (createNowPeriod_ * 20 / createEndPeriod_ != step && 0 < p.stateList[8])
 				{
 					p.stateList[8]--;
 					int[] t = p.GetTotalParam();
@@ -72,6 +73,18 @@ namespace resource
 					for (int i = 0; i < param_.Length; i++)
 					{
 						param_[i] += t[i + 1] / div;
+					}
+					for (int k = 0; k < ap.human_.Size(); k++)
+					{
+						Human h = (Human)ap.human_.ElementAt(k);
+						if (h.GetDefType() != 1 || h.animState_ < 8 || 11 < h.animState_)
+						{
+							continue;
+						}
+						for (int i = 0; i < param_.Length; i++)
+						{
+							param_[i] += ap.assiData_[h.assistantID_].param_[i];
+						}
 					}
 				}
 				int cur = createNowPeriod_ * 100 / createEndPeriod_;

@@ -28,12 +28,13 @@ namespace resource
 		private static readonly string[] GO_OUT_STR = { "お金を手に入れた", "体力が回復した", "知識が増えた", "舞台の経験を積んだ", "テーマの経験を積んだ" };
 		// rank needed to move from layout n to n + 1
 		private static readonly int[] MOVE_RANK = { 3, 6 };
-		// price of the item of dataList_ effect n
-		private static readonly int[] ITEM_PRICE = { 10, 10, 10, 10, 10, 10, 30, 50 };
+		// price of the item of dataList_ effect n; the effects after them are finds, not sold
+		public static readonly int[] ITEM_PRICE = { 10, 10, 10, 10, 10, 10, 30, 50 };
 
 		// rows of the window's list (boxed ints: menu entries, theme/stage, publisher or assistant ids)
 		private java.util.Vector menuList_;
 		private int createTheme_;
+		private int createStage_;
 
 		private void Go(int state)
 		{
@@ -136,12 +137,12 @@ namespace resource
 			return null;
 		}
 
-		//----- create: 0 new or bring, 1 theme, 2 stage
+		//----- create: 0 new or bring, 1 theme, 2 stage, 3 plan (offered when a plan besides 0 "none" is open)
 		private void CreateStep(int state)
 		{
 			Go(state);
 			menuList_ = new java.util.Vector();
-			int[] open = state == 1 ? ap_.player.comicTheme_ : ap_.player.comicStage_;
+			int[] open = state == 1 ? ap_.player.comicTheme_ : state == 2 ? ap_.player.comicStage_ : ap_.player.openPlan_;
 			for (int i = 0; state != 0 && i < open.Length; i++)
 			{
 				if (open[i] == 0) menuList_.AddElement(i);
@@ -175,20 +176,23 @@ namespace resource
 				return false;
 			}
 			int id = (int)menuList_.ElementAt(r);
-			if (winExeNum_ == 1)
+			if (winExeNum_ < 3)
 			{
-				createTheme_ = id;
-				CreateStep(2);
-				return false;
+				if (winExeNum_ == 1) createTheme_ = id;
+				else createStage_ = id;
+				CreateStep(winExeNum_ + 1);
+				if (winExeNum_ < 3 || 1 < menuList_.Size()) return false;
+				id = 0;
 			}
 			Comic c = new Comic();
 			c.comicState_ = 1;
 			c.setting_[1] = createTheme_;
-			c.setting_[2] = id;
+			c.setting_[2] = createStage_;
+			if (id != 0) c.planHistory_[id] = 1;
 			c.createID_ = ap_.comicList_.Size() == 0 ? 1 : ((Comic)ap_.comicList_.LastElement()).createID_ + 1;
-			c.createEndPeriod_ = (ap_.comTheme_[createTheme_].volume + ap_.comStage_[id].volume) * 5;
+			c.createEndPeriod_ = (ap_.comTheme_[createTheme_].volume + ap_.comStage_[createStage_].volume) * 5;
 			ap_.comicList_.AddElement(c);
-			ap_.player.comicCombiFirstFlag_[createTheme_][id] = 0;
+			ap_.player.comicCombiFirstFlag_[createTheme_][createStage_] = 0;
 			ap_.player.actionState[1] = 0;
 			return true;
 		}
@@ -204,10 +208,10 @@ namespace resource
 			string[] rows = new string[menuList_.Size()];
 			for (int i = 0; i < rows.Length; i++)
 			{
-				ComicData cd = data[(int)menuList_.ElementAt(i)];
-				rows[i] = cd.name + "  Lv" + cd.Lv;
+				int id = (int)menuList_.ElementAt(i);
+				rows[i] = winExeNum_ == 3 ? ap_.planData_[id].name_ : data[id].name + "  Lv" + data[id].Lv;
 			}
-			DrawSerialList(g, BririlinText.LT(winExeNum_ == 1 ? "テーマ" : "舞台"), null, rows, AppData.ClampMax(rows.Length, 6));
+			DrawSerialList(g, BririlinText.LT(winExeNum_ == 1 ? "テーマ" : winExeNum_ == 2 ? "舞台" : "プラン"), null, rows, AppData.ClampMax(rows.Length, 6));
 		}
 
 		// a finished comic while no one-shot or serial is requested

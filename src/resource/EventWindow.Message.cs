@@ -106,15 +106,23 @@ namespace resource
 			return o;
 		}
 
-		// each entry {effect} raises the skills of its effect rows
+		// each entry {effect} raises the skills of its effect rows and opens its plans
 		public static EventWindow CreateNewFind(int after, java.util.Vector list)
 		{
 			EventWindow o = Message(TYPE_NEW_FIND, after, 0, BririlinText.LT("新発見"), BririlinText.LT("能力がアップしました"));
 			o.param_ = new int[6];
 			bool flag = false;
+			string plans = "";
 			for (int i = 0; i < list.Size(); i++)
 			{
-				o.ap_.GetDataList(((int[])list.ElementAt(i))[0]);
+				int effect = ((int[])list.ElementAt(i))[0];
+				foreach (int[] r in o.ap_.dataList_[effect])
+				{
+					if (r[0] != 9 || o.ap_.player.openPlan_[r[1]] == 0) continue;
+					o.ap_.player.openPlan_[r[1]] = 0;
+					plans += "\n" + BririlinText.LT("<0>を発見", o.ap_.planData_[r[1]].name_);
+				}
+				o.ap_.GetDataList(effect);
 				if (o.ap_.growUpParam_ == null) continue;
 				foreach (int[] r in o.ap_.growUpParam_)
 				{
@@ -124,7 +132,8 @@ namespace resource
 					flag |= r[1] != 0;
 				}
 			}
-			if (!flag) o.text_ = new string[0];
+			string text = ((flag ? o.text_[0] : "") + plans).TrimStart('\n');
+			o.text_ = text.Length == 0 ? new string[0] : new string[] { text };
 			return o;
 		}
 

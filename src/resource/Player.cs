@@ -169,8 +169,10 @@ namespace resource
 			return local ? BririlinText.LT("佐藤") : "佐藤";
 		}
 
+		// the skills with the items placed now
 		public int[] GetTotalParam()
 		{
+			UpdateEquip();
 			int[] t = new int[skillState.Length];
 			for (int i = 0; i < t.Length; i++)
 			{
@@ -192,10 +194,9 @@ namespace resource
 				{
 					continue;
 				}
-				ap.GetDataList(obj.item_.effectNum_);
-				foreach (int[] e in ap.growUpParam_)
+				foreach (int[] e in ap.dataList_[obj.item_.effectNum_])
 				{
-					if (e != null)
+					if (e[0] < equip_.Length)
 					{
 						equip_[e[0]] += e[1];
 					}
