@@ -261,6 +261,47 @@ namespace Tests
 			Assert.Contains(v.GetGraphics().GetCalls(), c => c.image == 167);
 		}
 
+		// From the eve of the 25th birthday, hours (windows closed as they come) until the title card.
+		private static bool ClearAt25(GameView v)
+		{
+			Ap.subEvent = new java.util.Vector();
+			Ap.player.stateList[15] = 24;
+			Ap.player.stateList[3] = Ap.player.stateList[16];
+			Ap.player.stateList[4] = Ap.player.stateList[17];
+			TurnTo(v, 8);
+			for (int i = 0; i < 300 && Ap.player.stateList[5] < 10 && TestGame.Top()?.GetWindowType() != EventWindow.TYPE_TITLE; i++)
+				TestGame.Press(v, TestGame.Top() != null ? TestGame.SELECT : 0);
+			return TestGame.Top()?.GetWindowType() == EventWindow.TYPE_TITLE;
+		}
+
+		// A clear writes setting.txt and the carry-over: both are put away after.
+		private static void AfterClear(Action<GameView> act)
+		{
+			string old = Directory.GetCurrentDirectory();
+			string dir = Directory.CreateTempSubdirectory("gs").FullName;
+			try { Directory.SetCurrentDirectory(dir); act(TestGame.Quiet()); }
+			finally
+			{
+				Directory.SetCurrentDirectory(old);
+				Directory.Delete(dir, true);
+				Array.Clear(Ap.nextGameObjeLv_);
+				Array.Clear(Ap.nextGameAssiLv);
+				foreach (byte[] a in Ap.nextGameAssiParam) Array.Clear(a);
+			}
+		}
+
+		[Fact]
+		public void NextGameClearsAgainAtItsBirthday()
+		{
+			AfterClear(v =>
+			{
+				Assert.True(ClearAt25(v));
+				TestGame.Press(v, TestGame.SELECT);
+				Assert.Equal(20, Ap.player.stateList[15]);
+				Assert.True(ClearAt25(v));
+			});
+		}
+
 		[Fact]
 		public void DragAndPinchWorkOnLayoutWithField()
 		{

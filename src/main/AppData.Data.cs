@@ -214,6 +214,12 @@ namespace main
 			{
 				goOutData_[i] = new GoOutData { ID = i, name_ = LT(place[i]), cost_ = go[i][0], costTime_ = go[i][1], exeType_ = go[i][2], exeTypeId_ = go[i][3], exePoint_ = go[i][4], background_ = i };
 			}
+
+			// the state a game starts from; the carry-over (InitCarryOver) is kept
+			fixedEventFlag_ = new bool[108];
+			problemFirstFlag_ = new int[32];
+			goOutFirstFlag_ = new int[goOutData_.Length];
+			eventAfterAddMoney_ = plagiarismWait_ = noRequestModeCount_ = 0;
 		}
 
 		public void GetDataList(int effect)

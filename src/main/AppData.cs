@@ -34,7 +34,7 @@ namespace main
 		public Vector comicList_ = new Vector();
 
 		public int[] goOutFirstFlag_;
-		public int[] problemFirstFlag_ = new int[32];
+		public int[] problemFirstFlag_;
 		public int[] systemSettingInfo_ = new int[9];
 		public int[] systemGameModeClearFlag_;
 		public int systemLoadDOGEZAFlag_;
@@ -47,7 +47,7 @@ namespace main
 		public byte[] nextGameAssiLv;
 		private long[] localHighscore_;
 		private long[] lookHighscore_;
-		private bool[] fixedEventFlag_ = new bool[108];
+		private bool[] fixedEventFlag_;
 
 		public Vector2D mainCurPos_ = new Vector2D();
 		public Vector2D subCurPos_ = new Vector2D();
@@ -84,7 +84,6 @@ namespace main
 			systemGameModeClearFlag_ = Fill(new int[roads], 1);
 			localHighscore_ = new long[roads];
 			lookHighscore_ = new long[roads];
-			goOutFirstFlag_ = new int[goOutData_.Length];
 			nextGameComicTheme_ = Fill(new int[comTheme_.Length], 1);
 			nextGameComicStage_ = Fill(new int[comStage_.Length], 1);
 			nextGameComicCombiFirstFlag_ = new int[comTheme_.Length][];
