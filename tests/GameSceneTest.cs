@@ -303,6 +303,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ClearCarriesFurnitureAndAssistantLevelsIntoTheNextGame()
+		{
+			AfterClear(v =>
+			{
+				Ap.objData_[2][1].Lv = 2;
+				Ap.assiData_[0].Lv_ = 1;
+				Ap.assiData_[0].param_[0] = 5;
+				Assert.True(ClearAt25(v));
+				TestGame.Press(v, TestGame.SELECT);
+				Assert.Equal(new[] { 2, 1, 5 }, new[] { Ap.objData_[2][1].Lv, Ap.assiData_[0].Lv_, Ap.assiData_[0].param_[0] });
+			});
+		}
+
+		[Fact]
 		public void DragAndPinchWorkOnLayoutWithField()
 		{
 			GameView v = TestGame.Quiet();

@@ -88,6 +88,19 @@ namespace resource
 			{
 				openPlan_[i] = ap.nextGameOpenPlan_[i];
 			}
+			// furniture keeps its highest level, assistants their last level and params (0 before any clear)
+			for (int i = 0; i < ap.objData_[2].Length; i++)
+			{
+				ap.objData_[2][i].Lv = Math.Max(ap.objData_[2][i].Lv, ap.nextGameObjeLv_[i]);
+			}
+			for (int i = 0; i < ap.assiData_.Length; i++)
+			{
+				ap.assiData_[i].Lv_ = Math.Max(ap.assiData_[i].Lv_, ap.nextGameAssiLv[i]);
+				for (int j = 0; j < ap.assiData_[i].param_.Length; j++)
+				{
+					ap.assiData_[i].param_[j] = Math.Max(ap.assiData_[i].param_[j], ap.nextGameAssiParam[i][j]);
+				}
+			}
 			comicTheme_ = new int[ap.comTheme_.Length];
 			for (int i = 0; i < comicTheme_.Length; i++)
 			{
