@@ -218,11 +218,17 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TitleStartsNewGame()
+		public void TitleButtonTapStartsNewGame()
 		{
 			resource.Player old = ap_.player;
 			old.haveMoney = 99999;
-			Close(Open(EventWindow.CreateTitle(-1, 1)));
+			Open(EventWindow.CreateTitle(-1, 1));
+			Frames(view_, 1);
+			var calls = view_.GetGraphics().GetCalls();
+			Graphics.Call box = calls[calls.FindLastIndex(k => k.text == BririlinText.LT("はじめから")) - 1];
+			Assert.True(box.y + box.h <= view_.GetGameHeight());
+			view_.Tap(box.x + box.w / 2, box.y + box.h / 2);
+			Frames(view_, 1);
 			Assert.NotSame(old, ap_.player);
 			Assert.Equal(new resource.Player().haveMoney, ap_.player.haveMoney);
 		}
