@@ -66,6 +66,17 @@ namespace Tests
 			Assert.Equal(1, Ap.subEvent.Size());
 		}
 		[Fact]
+		public void PlayPointShowsTheTotalDuringPlay()
+		{
+			GameView v = Game(2);
+			Menu(v, 4);
+			Pick(v, 2);
+			Assert.Equal(EW.TYPE_PLAY_POINT, TopType);
+			T.Frames(v, 1);
+			Assert.Contains(v.GetGraphics().GetCalls(), c => c.text == "合計 200,000");
+		}
+
+		[Fact]
 		public void CreatePicksThemeAndStageThenRefusesASecond()
 		{
 			GameView v = Game(0);
