@@ -213,6 +213,19 @@ namespace Tests
 		{
 			TestGame.Quiet();
 			Ap.player.haveMoney = 12345;
+			Ap.player.comicRank_ = 3;
+			Ap.player.skillState[1] = 9;
+			Publisher pub = Ap.publishData_[0][1];
+			pub.confidence_ = 4;
+			pub.deadLine_ = 6;
+			pub.serialAutoDenial_ = 0;
+			Ap.human_.AddElement(new Human(1) { assistantID_ = 2 });
+			RoomObject o = (RoomObject)Ap.GetRoomAllObj().ElementAt(2);
+			o.item_ = new RoomItem(o, 5);
+			Comic c = new Comic { createID_ = 4 };
+			c.setting_[1] = 3;
+			c.setting_[2] = 1;
+			Ap.comicList_.AddElement(c);
 			string cwd = Directory.GetCurrentDirectory();
 			string dir = Path.Combine(Path.GetTempPath(), "savetest" + System.Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
@@ -224,6 +237,7 @@ namespace Tests
 				Ap.SaveSettingData();
 				Assert.Contains("12345", File.ReadAllText("save.txt"));
 				Assert.Contains("12345", File.ReadAllText("autosave.txt"));
+				Assert.Superset(new System.Collections.Generic.HashSet<string> { "rank=3", "skill=50,9,5,5,5,5", "publisher=1,4,6,0,0,1", "assistant=2,0,20,5,6,5,4", "object=2,1,0,5", "comic=4,0,-1,0,0,3,1,0,0,0,0" }, File.ReadAllLines("save.txt").ToHashSet());
 				Assert.True(new FileInfo("setting.txt").Length > 0);
 			}
 			finally

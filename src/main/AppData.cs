@@ -249,10 +249,27 @@ namespace main
 				w.WriteLine("company=" + J(p.openCompany_));
 				w.WriteLine("assi=" + J(p.openAssi_));
 				w.WriteLine("event=" + J(fixedEventFlag_));
+				w.WriteLine("rank=" + p.comicRank_);
+				w.WriteLine("skill=" + J(p.skillState));
+				foreach (Publisher pub in publishData_.SelectMany(r => r))
+				{
+					w.WriteLine("publisher=" + pub.ID + "," + pub.confidence_ + "," + pub.deadLine_ + "," + pub.deadLinePlus_ + "," + pub.serialAutoDenial_ + "," + pub.readOneAutoDenial_);
+				}
+				for (int i = 0; i < human_.Size(); i++)
+				{
+					Human h = (Human)human_.ElementAt(i);
+					if (h.GetDefType() == 1) w.WriteLine("assistant=" + h.assistantID_ + "," + assiData_[h.assistantID_].Lv_ + "," + assiData_[h.assistantID_].pay_ + "," + J(assiData_[h.assistantID_].param_));
+				}
+				Vector objs = GetRoomAllObj();
+				for (int i = 0; i < objs.Size(); i++)
+				{
+					RoomObject o = (RoomObject)objs.ElementAt(i);
+					w.WriteLine("object=" + o.defType + "," + o.objType_ + "," + objData_[o.defType][o.objType_].Lv + "," + (o.item_ == null ? -1 : o.item_.effectNum_));
+				}
 				for (int i = 0; i < comicList_.Size(); i++)
 				{
 					Comic c = (Comic)comicList_.ElementAt(i);
-					w.WriteLine("comic=" + c.createID_ + "," + c.comicState_ + "," + c.publisherIndex_ + "," + c.serialNum_ + "," + c.comicSaleAllNum_ + "," + J(c.param_));
+					w.WriteLine("comic=" + c.createID_ + "," + c.comicState_ + "," + c.publisherIndex_ + "," + c.serialNum_ + "," + c.comicSaleAllNum_ + "," + c.setting_[1] + "," + c.setting_[2] + "," + J(c.param_));
 				}
 			}
 		}
