@@ -34,7 +34,7 @@ namespace main
 		public Vector comicList_ = new Vector();
 
 		public int[] goOutFirstFlag_;
-		public int[] problemFirstFlag_ = new int[32];
+		public int[] problemFirstFlag_;
 		public int[] systemSettingInfo_ = new int[9];
 		public int[] systemGameModeClearFlag_;
 		public int systemLoadDOGEZAFlag_;
@@ -47,7 +47,7 @@ namespace main
 		public byte[] nextGameAssiLv;
 		private long[] localHighscore_;
 		private long[] lookHighscore_;
-		private bool[] fixedEventFlag_ = new bool[108];
+		private bool[] fixedEventFlag_;
 
 		public Vector2D mainCurPos_ = new Vector2D();
 		public Vector2D subCurPos_ = new Vector2D();
@@ -84,7 +84,6 @@ namespace main
 			systemGameModeClearFlag_ = Fill(new int[roads], 1);
 			localHighscore_ = new long[roads];
 			lookHighscore_ = new long[roads];
-			goOutFirstFlag_ = new int[goOutData_.Length];
 			nextGameComicTheme_ = Fill(new int[comTheme_.Length], 1);
 			nextGameComicStage_ = Fill(new int[comStage_.Length], 1);
 			nextGameComicCombiFirstFlag_ = new int[comTheme_.Length][];
@@ -250,10 +249,27 @@ namespace main
 				w.WriteLine("company=" + J(p.openCompany_));
 				w.WriteLine("assi=" + J(p.openAssi_));
 				w.WriteLine("event=" + J(fixedEventFlag_));
+				w.WriteLine("rank=" + p.comicRank_);
+				w.WriteLine("skill=" + J(p.skillState));
+				foreach (Publisher pub in publishData_.SelectMany(r => r))
+				{
+					w.WriteLine("publisher=" + pub.ID + "," + pub.confidence_ + "," + pub.deadLine_ + "," + pub.deadLinePlus_ + "," + pub.serialAutoDenial_ + "," + pub.readOneAutoDenial_);
+				}
+				for (int i = 0; i < human_.Size(); i++)
+				{
+					Human h = (Human)human_.ElementAt(i);
+					if (h.GetDefType() == 1) w.WriteLine("assistant=" + h.assistantID_ + "," + assiData_[h.assistantID_].Lv_ + "," + assiData_[h.assistantID_].pay_ + "," + J(assiData_[h.assistantID_].param_));
+				}
+				Vector objs = GetRoomAllObj();
+				for (int i = 0; i < objs.Size(); i++)
+				{
+					RoomObject o = (RoomObject)objs.ElementAt(i);
+					w.WriteLine("object=" + o.defType + "," + o.objType_ + "," + objData_[o.defType][o.objType_].Lv + "," + (o.item_ == null ? -1 : o.item_.effectNum_));
+				}
 				for (int i = 0; i < comicList_.Size(); i++)
 				{
 					Comic c = (Comic)comicList_.ElementAt(i);
-					w.WriteLine("comic=" + c.createID_ + "," + c.comicState_ + "," + c.publisherIndex_ + "," + c.serialNum_ + "," + c.comicSaleAllNum_ + "," + J(c.param_));
+					w.WriteLine("comic=" + c.createID_ + "," + c.comicState_ + "," + c.publisherIndex_ + "," + c.serialNum_ + "," + c.comicSaleAllNum_ + "," + c.setting_[1] + "," + c.setting_[2] + "," + J(c.param_));
 				}
 			}
 		}
