@@ -289,5 +289,62 @@ namespace Tests
 				Ap.scale_ = 100;
 			}
 		}
+
+		// In layout 1 the whole-field drag area lies over the desk icon; a tap passes over it.
+		[Fact]
+		public void TapOnDeskIconLocksTheDesk()
+		{
+			GameView v = TestGame.Quiet();
+			Ap.player.stateList[11] = 1;
+			Scene.Init();
+			RoomObject desk = (RoomObject)Enumerable.Range(0, Ap.GetRoomAllObj().Size()).Select(i => Ap.GetRoomAllObj().ElementAt(i)).First(o => ((RoomObject)o).deskRegistNum_ == int.MaxValue);
+			Ap.mainCurPos_.SetPos(desk.pos_.x * 4096, desk.pos_.y * 4096);
+			Run(v, 1);
+			var icon = v.GetGraphics().GetCalls().First(c => c.offscreen != null).offscreen.GetGraphics().GetCalls().First(c => c.image == 114);
+			v.Tap(icon.x + 1, icon.y + 1);
+			Run(v, 1);
+			Assert.Equal(new[] { 1, 0 }, new[] { Ap.cameraMode_, Ap.curLockHumanIndex_ });
+		}
+
+		[Fact]
+		public void LongDragLeavesTheCameraInsideItsArea()
+		{
+			GameView v = TestGame.Quiet();
+			Ap.player.stateList[11] = 1;
+			Scene.Init();
+			Run(v, 1);
+			v.Drag(500, 500);
+			v.Drag(500, 500);
+			mySystem.lib.geom.Vector2D corner = new mySystem.lib.geom.Vector2D();
+			mySystem.ui.GraphicsEx.CenterCamera(corner, new mySystem.lib.geom.Vector2D(-1 << 30, -1 << 30), 240, 240, int.MaxValue, 1);
+			Assert.Equal(new[] { corner.x, corner.y }, new[] { Ap.mainCamera_.x, Ap.mainCamera_.y });
+		}
+
+		// The going-out window's author and face: each head lies inside the clip its window sets.
+		[Fact]
+		public void WindowPortraitLiesInsideItsClip()
+		{
+			GameView v = TestGame.Quiet();
+			Run(v, 1);
+			v.Tap(10, 130);
+			Run(v, 1);
+			TestGame.Press(v, TestGame.SELECT);
+			var heads = v.GetGraphics().GetCalls().Where(c => 300 <= c.image && c.image < 400 && c.clip != null).ToList();
+			Assert.Equal(2, heads.Count);
+			Assert.All(heads, c => Assert.True(c.clip[1] <= c.y && c.y + c.h <= c.clip[1] + c.clip[3]));
+		}
+
+		// After a new day the date digits hop up, as the weekday icon does.
+		[Fact]
+		public void DateDigitsJumpUp()
+		{
+			GameView v = TestGame.Quiet();
+			Run(v, 30);
+			Func<int[]> ys = () => v.GetGraphics().GetCalls().Where(c => c.image == 2 && c.w == 8 && c.h == 12 && 21 <= c.x).Select(c => c.y).ToArray();
+			int y0 = ys().Single();
+			TurnTo(v, 0);
+			int[] seen = Enumerable.Range(0, 20).SelectMany(i => { Run(v, 1); return ys(); }).ToArray();
+			Assert.True(seen.Min() < y0 && seen.Max() == y0);
+		}
 	}
 }

@@ -105,7 +105,8 @@ namespace form
 				int[] r = data.ElementAt(i);
 				int h = r[READER_KEY_HUMAN];
 				int x = r[READER_KEY_POSX];
-				Human.DrawHuman(g, 2, r[READER_KEY_ANIME], heads[h], bodies[h], x, y);
+				// the face's head is anchored at its bottom: its top stays at y, under the balloon
+				Human.DrawHuman(g, 2, r[READER_KEY_ANIME], heads[h], bodies[h], x, y + 16);
 				if (0 <= r[READER_KEY_COMMENT])
 				{
 					string s = LT(comments[r[READER_KEY_COMMENT]]);
@@ -182,8 +183,9 @@ namespace form
 			if (on)
 			{
 				forcusCameraFlag_ = false;
-				ap_.mainCamera_.x -= dx * 100 / ap_.scale_;
-				ap_.mainCamera_.y -= dy * 100 / ap_.scale_;
+				// Straight to the dragged place (no easing), kept inside the camera's min/max area as CenterCamera keeps it.
+				GraphicsEx.CenterCamera(ap_.mainCamera_, new mySystem.lib.geom.Vector2D((ap_.mainCamera_.x + 120 - dx * 100 / ap_.scale_) * 4096,
+					(ap_.mainCamera_.y + 120 - dy * 100 / ap_.scale_) * 4096), 240, 240, int.MaxValue, 1);
 			}
 		}
 

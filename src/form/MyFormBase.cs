@@ -94,13 +94,14 @@ namespace form
 					if (a.kind == 17 && a.opt != null && a.opt.drag) return a;
 					continue;
 				}
+				if (a.opt != null && a.opt.drag) continue;
 				int[] m = a.opt != null ? a.opt.margin : new int[4];
 				if (a.x - m[0] <= x && x < a.x + a.w + m[2] && a.y - m[1] <= y && y < a.y + a.h + m[3]) return a;
 			}
 			return null;
 		}
 
-		// A tap at (x, y): the topmost live area answers; returns its kind, or -1.
+		// A tap at (x, y): the topmost live area that is not drag-only answers; returns its kind, or -1.
 		public int Tap(int x, int y)
 		{
 			TouchArea a = FindTouch(x, y, false);

@@ -43,7 +43,7 @@ namespace main
 			{
 				int k = pass - 2 * i;
 				int dy = (jump != null && 0 <= k && k < jump.Length) ? jump[k] : 0;
-				GraphicsEx.DrawImageEx(g, img, x + i * w, y + dy, sx + (digits[i] - '0') * w, sy, w, h);
+				GraphicsEx.DrawImageEx(g, img, x + i * w, y - dy, sx + (digits[i] - '0') * w, sy, w, h);
 			}
 			return new int[] { width, pass - 2 * digits.Length };
 		}

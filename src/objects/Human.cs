@@ -458,7 +458,8 @@ namespace objects
 			if (locked && time < 10) y -= 2;
 			int head = defType_ == 0 ? ap_.player.headID_ : 20 + assistantID_;
 			int body = defType_ == 0 ? ap_.player.bodyID_ : 20 + assistantID_;
-			if (8 <= animState_) DrawHuman(g, 3, drawCount_++ / 8 % 2, head, body, x, y);
+			// at the desk: mode 3 is anchored at the head's bottom, so the field figure keeps its place
+			if (8 <= animState_) DrawHuman(g, 3, drawCount_++ / 8 % 2, head, body, x, y + 16);
 			else DrawHuman(g, 4 + animState_ % 4, animState_ < 4 ? walkCount_ / 4 % 4 : 0, head, body, x, y);
 			if (actionState == 6 && commonStep_ == 3 && 0 < balloonLife_)
 			{
@@ -466,7 +467,8 @@ namespace objects
 			}
 		}
 
-		// mode: 1 standing, 2 face, 3 at the desk, 4-7 on the field by direction; anim the frame
+		// mode: 1 standing, 2 face, 3 at the desk, 4-7 on the field by direction; anim the frame.
+		// The field modes draw down from y; the window modes (1-3) are anchored at their bottom: the head ends at y.
 		public static void DrawHuman(Graphics g, int mode, int head, int body, int x, int y)
 		{
 			DrawHuman(g, mode, drawCount_++ / 8 % 4, head, body, x, y);
@@ -475,6 +477,7 @@ namespace objects
 		public static void DrawHuman(Graphics g, int mode, int anim, int head, int body, int x, int y)
 		{
 			AppData ap = AppData.GetInstance();
+			if (mode < 4) y -= 16;
 			GraphicsEx.DrawImageEx(g, ap.commonImg.GetImg(200 + body), x, y + 14, anim * 24, mode * 26, 24, 26);
 			GraphicsEx.DrawImageEx(g, ap.commonImg.GetImg(300 + head), x, y, anim * 24, mode * 16, 24, 16);
 		}

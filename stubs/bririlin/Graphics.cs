@@ -1,6 +1,6 @@
 // Stand-in for the framework's renderer (bririlin.unity.ui.Graphics): it draws nothing and
 // records each call of the frame (kind, position after origin, colour, clip, text or image
-// number) so that the host can read what was drawn.
+// number, the offscreen an image shows) so that the host can read what was drawn.
 using System.Collections.Generic;
 using bririlin.unity.graphics;
 
@@ -16,6 +16,7 @@ namespace bririlin.unity.ui
 			public int[] clip;
 			public string text;
 			public int image = -1;
+			public Offscreen offscreen;
 
 			public override string ToString()
 			{
@@ -94,6 +95,7 @@ namespace bririlin.unity.ui
 				img.offscreen.Render();
 			}
 			Record("image", (int)x, (int)y, (int)w, (int)h, null, img.id);
+			calls_[calls_.Count - 1].offscreen = img.offscreen;
 		}
 
 		private void Record(string kind, int x, int y, int w, int h, string text, int image)
