@@ -1,4 +1,5 @@
-// The console host: does Unity's part (start, frames, input) and prints what each last frame drew.
+// The console host: does Unity's part (start, frames, input, a pause and return) and prints what each
+// last frame drew.
 using System;
 using System.Collections.Generic;
 using bririlin.common.cfg;
@@ -36,6 +37,12 @@ public static class Program
 				else if (t[i] == "drag" && i + 2 < t.Length) { view.Drag(int.Parse(t[i + 1]), int.Parse(t[i + 2])); i += 2; }
 				else if (t[i] == "pinch" && i + 1 < t.Length) view.Pinch(int.Parse(t[++i]));
 				else if (t[i] == "wait" && i + 1 < t.Length) frames = int.Parse(t[++i]);
+				else if (t[i] == "resume")
+				{
+					view.OnApplicationPause(true);
+					view.OnApplicationPause(false);
+					Console.WriteLine("[resume] bgm played " + string.Join(",", main.AppData.GetInstance().sndMana_.playedBgm));
+				}
 				else if (t[i] == "quit") return;
 				else Console.WriteLine("? " + t[i]);
 			}

@@ -346,5 +346,17 @@ namespace Tests
 			int[] seen = Enumerable.Range(0, 20).SelectMany(i => { Run(v, 1); return ys(); }).ToArray();
 			Assert.True(seen.Min() < y0 && seen.Max() == y0);
 		}
+
+		[Fact]
+		public void ResumeReplaysTheBgm()
+		{
+			GameView v = TestGame.Quiet();
+			Run(v, 1);
+			int n = Ap.sndMana_.playedBgm.Count;
+			v.OnApplicationPause(true);
+			v.OnApplicationPause(false);
+			Assert.Equal(n + 1, Ap.sndMana_.playedBgm.Count);
+			Assert.Equal(Ap.sndMana_.bgm, Ap.sndMana_.playedBgm.Last());
+		}
 	}
 }

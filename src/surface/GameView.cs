@@ -45,6 +45,17 @@ namespace surface
 			FormManager.GetInstance().Frame(g_);
 		}
 
+		// Unity calls this with true when the app is paused and with false on its return (once also
+		// before Start): the current form is resumed.
+		public void OnApplicationPause(bool pause)
+		{
+			FormBase form = FormManager.GetInstance().GetCurrentForm();
+			if (!pause && form != null)
+			{
+				FormManager.GetInstance().ChangeCurrentForm(form, true);
+			}
+		}
+
 		public Graphics GetGraphics() { return g_; }
 		public int GetGameWidth() { return width_; }
 		public int GetGameHeight() { return height_; }

@@ -86,10 +86,18 @@ namespace bririlin.unity.sound
 		public int bgm = -1;
 		public bool bgmLoop;
 		public readonly List<int> playedSe = new List<int>();
+		/// <summary>Each start of a BGM: a change of BGM or a replay.</summary>
+		public readonly List<int> playedBgm = new List<int>();
 
-		public void PlayBgm(int id, bool loop) { bgm = id; bgmLoop = loop; }
+		public void PlayBgm(int id, bool loop)
+		{
+			if (id != bgm) playedBgm.Add(id);
+			bgm = id;
+			bgmLoop = loop;
+		}
 		public void StopBgm() { bgm = -1; }
 		public void PlaySe(int id) { playedSe.Add(id); }
-		public void Replay(int n) { }
+		/// <summary>Plays the remembered BGM again (after the app's return from a pause).</summary>
+		public void Replay(int n) { if (0 <= bgm) playedBgm.Add(bgm); }
 	}
 }
