@@ -1,5 +1,5 @@
 // The console host: does Unity's part (start, frames, input, a pause and return) and prints what each
-// last frame drew.
+// last frame drew, the field's offscreen included.
 using System;
 using System.Collections.Generic;
 using bririlin.common.cfg;
@@ -59,6 +59,11 @@ public static class Program
 		foreach (Graphics.Call c in view.GetGraphics().GetCalls())
 		{
 			if (c.text != null) Console.WriteLine(c.x + "," + c.y + " " + c.text);
+			if (c.offscreen == null) continue;
+			foreach (Graphics.Call f in c.offscreen.GetGraphics().GetCalls())
+			{
+				if (f.text != null) Console.WriteLine("field " + f.x + "," + f.y + " " + f.text);
+			}
 		}
 		main.AppData ap = main.AppData.GetInstance();
 		resource.EventWindow w = ap.subEvent.Size() > 0 ? (resource.EventWindow)ap.subEvent.ElementAt(0) : ap.workWindow_;
