@@ -22,7 +22,6 @@ namespace form
 		public surface.GameView view_;
 		public int update_;
 		public int draw_;
-		private int formId_;
 		private int myNum_;
 		private Graphics g_;
 		private List<TouchArea> touchList_ = new List<TouchArea>();
@@ -32,7 +31,6 @@ namespace form
 
 		public MyFormBase(int formId)
 		{
-			formId_ = formId;
 			gc_ = Canvas.GetInstance();
 			canvas_ = gc_;
 			view_ = surface.GameView.GetInstance();

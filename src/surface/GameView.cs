@@ -59,7 +59,6 @@ namespace surface
 		public Graphics GetGraphics() { return g_; }
 		public int GetGameWidth() { return width_; }
 		public int GetGameHeight() { return height_; }
-		public void SetGameSize(int w, int h) { width_ = w; height_ = h; }
 		public bool CheckFirstTouch(int kind) { return firstTouchKind_ == kind; }
 
 		public void PressKey(int bits) { pressed_ |= bits; }
