@@ -1,4 +1,5 @@
-// The console host: does Unity's part (start, frames, input) and prints what each last frame drew.
+// The console host: does Unity's part (start, frames, input, a pause and return) and prints what each
+// last frame drew, the field's offscreen included.
 using System;
 using System.Collections.Generic;
 using bririlin.common.cfg;
@@ -36,6 +37,12 @@ public static class Program
 				else if (t[i] == "drag" && i + 2 < t.Length) { view.Drag(int.Parse(t[i + 1]), int.Parse(t[i + 2])); i += 2; }
 				else if (t[i] == "pinch" && i + 1 < t.Length) view.Pinch(int.Parse(t[++i]));
 				else if (t[i] == "wait" && i + 1 < t.Length) frames = int.Parse(t[++i]);
+				else if (t[i] == "resume")
+				{
+					view.OnApplicationPause(true);
+					view.OnApplicationPause(false);
+					Console.WriteLine("[resume] bgm played " + string.Join(",", main.AppData.GetInstance().sndMana_.playedBgm));
+				}
 				else if (t[i] == "quit") return;
 				else Console.WriteLine("? " + t[i]);
 			}
@@ -52,6 +59,11 @@ public static class Program
 		foreach (Graphics.Call c in view.GetGraphics().GetCalls())
 		{
 			if (c.text != null) Console.WriteLine(c.x + "," + c.y + " " + c.text);
+			if (c.offscreen == null) continue;
+			foreach (Graphics.Call f in c.offscreen.GetGraphics().GetCalls())
+			{
+				if (f.text != null) Console.WriteLine("field " + f.x + "," + f.y + " " + f.text);
+			}
 		}
 		main.AppData ap = main.AppData.GetInstance();
 		resource.EventWindow w = ap.subEvent.Size() > 0 ? (resource.EventWindow)ap.subEvent.ElementAt(0) : ap.workWindow_;

@@ -45,10 +45,20 @@ namespace surface
 			FormManager.GetInstance().Frame(g_);
 		}
 
+		// Unity calls this with true when the app is paused and with false on its return (once also
+		// before Start): the current form is resumed.
+		public void OnApplicationPause(bool pause)
+		{
+			FormBase form = FormManager.GetInstance().GetCurrentForm();
+			if (!pause && form != null)
+			{
+				FormManager.GetInstance().ChangeCurrentForm(form, true);
+			}
+		}
+
 		public Graphics GetGraphics() { return g_; }
 		public int GetGameWidth() { return width_; }
 		public int GetGameHeight() { return height_; }
-		public void SetGameSize(int w, int h) { width_ = w; height_ = h; }
 		public bool CheckFirstTouch(int kind) { return firstTouchKind_ == kind; }
 
 		public void PressKey(int bits) { pressed_ |= bits; }
