@@ -96,6 +96,22 @@ namespace Tests
 			Assert.Equal(new[] { 2, 1 }, new[] { c.comicState_, c.publisherIndex_ });
 			Assert.Equal(EW.TYPE_DIALOG, TopType);
 		}
+
+		// brought on weekday 3, judged on weekday 1 (the release day of 週刊A)
+		[Fact]
+		public void BroughtComicWaitsForItsPublishersDay()
+		{
+			GameView v = Game(0);
+			Comic c = new Comic { comicState_ = 4 };
+			Ap.comicList_.AddElement(c);
+			P.stateList[10] = 3;
+			Menu(v, 0);
+			Pick(v, 1);
+			Pick(v, 0);
+			Until(v, () => c.comicState_ != 2);
+			Assert.Equal(1, P.stateList[10]);
+		}
+
 		[Fact]
 		public void ProblemsShownAreMarkedSeenWhenClosed()
 		{

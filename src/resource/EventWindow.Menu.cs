@@ -223,7 +223,7 @@ namespace resource
 			return null;
 		}
 
-		// the comic goes to the publisher's newcomer prize, judged on its release day
+		// the comic goes to the publisher's newcomer prize, judged when the weekday reaches its release day
 		private bool ProBringing()
 		{
 			int r = ListPro(menuList_.Size(), 6);
@@ -234,7 +234,7 @@ namespace resource
 			Comic c = BringComic();
 			c.comicState_ = 2;
 			c.publisherIndex_ = idx;
-			c.contributeJudgeDay_ = pub.releaseDate_[0];
+			c.contributeJudgeDay_ = ap_.player.stateList[10];
 			ap_.subEvent.InsertElementAt(CreateDialogWindow(-1, BririlinText.LT("<0>に原稿を持ち込みました。", pub.magazineName), 0), 0);
 			return true;
 		}

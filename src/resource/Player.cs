@@ -144,6 +144,16 @@ namespace resource
 			}
 			stateList[5] = 0;
 			stateList[10] = (stateList[10] + 1) % 7;
+			// a submitted comic waits with the weekday for its publisher's judging day
+			Vector comics = AppData.GetInstance().comicList_;
+			for (int i = 0; i < comics.Size(); i++)
+			{
+				Comic c = (Comic)comics.ElementAt(i);
+				if (c.comicState_ == 2 || c.comicState_ == 19)
+				{
+					c.contributeJudgeDay_ = stateList[10];
+				}
+			}
 			gameAllDate_++;
 			if (++stateList[4] > MONTH_DAYS[stateList[3] - 1])
 			{
