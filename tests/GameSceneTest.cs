@@ -237,6 +237,27 @@ namespace Tests
 			Assert.Equal(pay, Ap.eventAfterAddMoney_);
 		}
 
+		[Fact]
+		public void PrizeMoneyArrivesAfterTheLastWindowCloses()
+		{
+			GameView v = TestGame.Quiet();
+			Pub0.confidence_ = 0;
+			Comic c = NewComic(1, 2);
+			c.param_ = new[] { 250, 250, 250, 250 };
+			c.contributeJudgeDay_ = Ap.player.stateList[10] = Pub0.releaseDate_[0];
+			long money = Ap.player.haveMoney;
+			TurnTo(v, 15);
+			for (int i = 0; i < 50 && 1 < Ap.subEvent.Size(); i++)
+			{
+				TestGame.Press(v, TestGame.SELECT);
+				Assert.Equal(money, Ap.player.haveMoney);
+			}
+			TestGame.Press(v, TestGame.SELECT);
+			TestGame.Frames(v, 1);
+			Assert.Equal(new[] { 0, 17 }, new[] { Ap.subEvent.Size(), c.comicState_ });
+			Assert.Equal(money + 50, Ap.player.haveMoney);
+		}
+
 		[Theory, InlineData(9, true), InlineData(20, false)]
 		public void ProReadOneResultShowsWaitingOneShot(int state, bool shown)
 		{

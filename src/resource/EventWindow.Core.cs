@@ -190,13 +190,6 @@ namespace resource
 				case TYPE_DEBUG: ret = ProDebug(); break;
 				case TYPE_GROW_UP: ret = ProGrowUp(); break;
 			}
-			// money the caller left pending on this window is paid when it closes
-			if (ret && eventPayPrice_ != 0)
-			{
-				ap_.player.haveMoney += eventPayPrice_;
-				ap_.eventAfterAddMoney_ -= eventPayPrice_;
-				eventPayPrice_ = 0;
-			}
 			return ret;
 		}
 
