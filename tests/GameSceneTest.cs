@@ -210,6 +210,25 @@ namespace Tests
 			Assert.Contains(Enumerable.Range(0, Ap.subEvent.Size()), i => ((EventWindow)Ap.subEvent.ElementAt(i)).GetWindowType() == EventWindow.TYPE_DEAD_LINE);
 		}
 
+		// the missed deadline lowers confidence; the advice comes on the 121st pass of hour 21
+		[Fact]
+		public void NoRequestAdviceAfterAFallInConfidence()
+		{
+			GameView v = TestGame.Quiet();
+			Pub0.confidence_ = 3;
+			Ap.player.requestIndex_ = 0;
+			Ap.player.requestState_[0] = 1;
+			Pub0.deadLine_ = 0;
+			TurnTo(v, 20);
+			for (int i = 0; i < 121; i++)
+			{
+				for (int k = 0; k < 20 && 0 < Ap.subEvent.Size(); k++) TestGame.Press(v, TestGame.SELECT);
+				TurnTo(v, 21);
+			}
+			TestGame.Frames(v, 1);
+			Assert.Contains(v.GetGraphics().GetCalls(), c => c.text != null && c.text.Contains("依頼が来ない"));
+		}
+
 		[Fact]
 		public void DeadLineExeGivesSerialOneDayExtension()
 		{

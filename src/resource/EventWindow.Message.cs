@@ -128,9 +128,10 @@ namespace resource
 			return o;
 		}
 
-		// the caller has already changed confidence_; 1 up, 2 down
+		// the caller has already changed confidence_; 1 up, 2 down (a fall puts the publisher in no-request mode, a rise ends it)
 		public static EventWindow CreateConfidenceChange(int after, Publisher pub, int change)
 		{
+			pub.noRequestModeFlag_ = change == 1 ? 1 : 0;
 			string s = change == 1 ? "<0>との親密度が上がりました。" : "<0>との親密度が下がりました。";
 			EventWindow o = Message(TYPE_CONFIDENCE_CHANGE, after, change, pub.magazineName, BririlinText.LT(s, pub.name) + "\n" + BririlinText.LT("親密度 <0>", pub.confidence_));
 			o.headID_ = pub.headID_;
