@@ -200,21 +200,25 @@ namespace Tests
 			Assert.Equal(serialState == 0 ? 2 : 0, ap_.player.requestState_[0]);
 		}
 
-		// not nominated: nomination judged; nominated: the prize judged and won
-		[Theory]
-		[InlineData(1, 0, 1)]
-		[InlineData(0, 1, 0)]
-		public void AwardRaceJudges(int nominated, int nominatedAfter, int trophyFlagAfter)
+		// the award key shows the standing; the nomination and the prize wait for the 15th
+		[Fact]
+		public void AwardKeyChangesNoConfidenceOrMoney()
 		{
 			Publisher p = Pub(3);
 			Comic c = NewComic(12, 0);
 			c.serialNum_ = 5;
 			c.rankHistory.AddElement(new int[] { 1, 5 });
-			c.nominationFlag_ = nominated;
-			Close(Open(EventWindow.CreateAwardRace(-1, p, c)));
-			Assert.Equal(nominatedAfter, c.nominationFlag_);
-			Assert.Equal(trophyFlagAfter, p.getTrophyFlag_[2]);
-			Assert.NotNull(Top());
+			ap_.player.createType_ = 2;
+			ap_.player.requestIndex_ = 0;
+			ap_.player.serialIndex_ = c.createID_;
+			long money = ap_.player.haveMoney;
+			for (int i = 0; i < 2; i++)
+			{
+				Press(view_, 1073741824);
+				for (int k = 0; k < 20 && Top() != null; k++) Press(view_, SELECT);
+			}
+			Frames(view_, 1);
+			Assert.Equal(new long[] { 3, money, 1, 1 }, new long[] { p.confidence_, ap_.player.haveMoney, c.nominationFlag_, p.getTrophyFlag_[2] });
 		}
 
 		[Fact]

@@ -165,7 +165,7 @@ namespace resource
 				case TYPE_EVENT: case TYPE_DIALOG: case TYPE_GET_EXP: case TYPE_GET_STATE: case TYPE_TROPHY:
 				case TYPE_NEW_FIND: case TYPE_CONFIDENCE_CHANGE: case TYPE_GENERAL_REPORT: case TYPE_PARAM_UP:
 				case TYPE_PLAY_POINT: case TYPE_EVALUATION: case TYPE_SALE_COMIC: case TYPE_FANLETTER_EVENT:
-				case TYPE_TALK: case TYPE_DELIVERY: case TYPE_RECIEVE_SERIAL: case TYPE_NEXT_SERIAL: ret = ProMessage(); break;
+				case TYPE_TALK: case TYPE_DELIVERY: case TYPE_RECIEVE_SERIAL: case TYPE_NEXT_SERIAL: case TYPE_AWARD_RACE: ret = ProMessage(); break;
 				case TYPE_POPUP: ret = ProPopup(); break;
 				case TYPE_READ_ONE_RESULT: ret = ProReadOneResult(); break;
 				case TYPE_SERIAL_EVENT: ret = ProSerialEvent(); break;
@@ -185,7 +185,6 @@ namespace resource
 				case TYPE_REQUEST: ret = ProRequest(); break;
 				case TYPE_DEAD_LINE: ret = ProDeadLine(); break;
 				case TYPE_KNOW_EVENT: ret = ProKnowEvent(); break;
-				case TYPE_AWARD_RACE: ret = ProAwardRace(); break;
 				case TYPE_TITLE: ret = ProTitle(); break;
 				case TYPE_DEBUG: ret = ProDebug(); break;
 				case TYPE_GROW_UP: ret = ProGrowUp(); break;

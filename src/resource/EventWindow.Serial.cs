@@ -239,26 +239,18 @@ namespace resource
 			return o;
 		}
 
-		// odd months judge the nomination, even months the prize of a nominated serial; here on demand
+		// the standing in the award race (nominated or not, the terms still to meet); GameScene judges on the 15th
 		public static EventWindow CreateAwardRace(int after, Publisher pub, Comic comic)
 		{
-			EventWindow o = PubWindow(TYPE_AWARD_RACE, after, pub, BririlinText.LT(pub.getTrophyFlag_[2] == 1 ? "<0>の漫画賞の選考です。" : "<0>の漫画賞は受賞済みです。", pub.magazineName));
-			o.serComic_ = comic;
-			return o;
-		}
-
-		private bool ProAwardRace()
-		{
-			if (!ProMessage()) return false;
-			Publisher p = serPub_;
-			Comic c = serComic_;
-			if (p.getTrophyFlag_[2] != 1) return true;
-			bool win = c.nominationFlag_ == 0;
-			bool ok = win ? SerialEvent.TermAnalysis(ap_.subEvent, p.winnigTerm_, p.winnigTermStr_, c, p) : SerialEvent.TermAnalysis(ap_.subEvent, p.nominatTerm_, p.nominatTermStr_, c, p);
-			if (win) SerialEvent.MoveAnalysis(ap_.subEvent, ok ? p.winnigOKMove_ : p.winnigNGMove_, ok ? p.winnigOKStr_ : p.winnigNGStr_, c, p, ok);
-			else SerialEvent.MoveAnalysis(ap_.subEvent, ok ? p.nominatOKMove_ : p.nominatNGMove_, ok ? p.nominatOKStr_ : p.nominatNGStr_, c, p, false);
-			p.nominatFlag_ = c.nominationFlag_ = (!win && ok) ? 0 : 1;
-			return true;
+			bool nominated = comic.nominationFlag_ == 0;
+			int[][] term = nominated ? pub.winnigTerm_ : pub.nominatTerm_;
+			string[] str = nominated ? pub.winnigTermStr_ : pub.nominatTermStr_;
+			string text = BririlinText.LT(pub.getTrophyFlag_[2] != 1 ? "<0>の漫画賞は受賞済みです。" : nominated ? "<0>の漫画賞の候補です。" : "<0>の漫画賞の候補ではありません。", pub.magazineName);
+			for (int i = 0; pub.getTrophyFlag_[2] == 1 && i < term.Length; i++)
+			{
+				if (!SerialEvent.TermAnalysis(null, new int[][] { term[i] }, null, comic, pub)) text += "\n" + str[i];
+			}
+			return PubWindow(TYPE_AWARD_RACE, after, pub, text);
 		}
 
 		// the card after the game is cleared; select starts a new game
