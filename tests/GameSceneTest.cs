@@ -229,6 +229,25 @@ namespace Tests
 			Assert.Contains(v.GetGraphics().GetCalls(), c => c.text != null && c.text.Contains("依頼が来ない"));
 		}
 
+		// the end notice waits for the planned 20 episodes: episode 10 is followed by an 11th that is not the last
+		[Fact]
+		public void SerialGoesOnPastEpisodeEleven()
+		{
+			GameView v = TestGame.Quiet();
+			Ap.player.requestIndex_ = 0;
+			Ap.player.requestState_[0] = 2;
+			Ap.player.createType_ = 2;
+			Ap.player.serialIndex_ = 5;
+			Comic c = NewComic(5, 12);
+			c.serialNum_ = 10;
+			c.createEndFlag_ = 0;
+			Array.Fill(c.serialEventCount_, 99);
+			Pub0.deadLine_ = 0;
+			TurnTo(v, 20);
+			for (int k = 0; k < 30 && 0 < Ap.subEvent.Size(); k++) TestGame.Press(v, TestGame.SELECT);
+			Assert.Equal(new[] { 11, 0 }, new[] { c.serialNum_, c.serialState_ });
+		}
+
 		[Fact]
 		public void DeadLineExeGivesSerialOneDayExtension()
 		{

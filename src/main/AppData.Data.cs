@@ -160,8 +160,8 @@ namespace main
 
 			// the first whose terms hold is taken, so the later episodes come first
 			knowEffect_ = new KnowEffect[] {
+				new KnowEffect { name_ = LT("最終回予告"), effectType_ = 1, termScr_ = R(V(SE.TERM_SERIAL, 19)), moveScr_ = R(V(SE.MOVE_COMIC, 0, 20), V(SE.MOVE_COMIC, 1, 20), V(SE.MOVE_COMIC, 2, 20), V(SE.MOVE_COMIC, 3, 20)) },
 				new KnowEffect { name_ = LT("引き延ばし"), effectType_ = 2, termScr_ = R(V(SE.TERM_SERIAL, 15)), moveScr_ = R(V(SE.MOVE_COMIC, 3, -10)) },
-				new KnowEffect { name_ = LT("最終回予告"), effectType_ = 1, termScr_ = R(V(SE.TERM_SERIAL, 10)), moveScr_ = R(V(SE.MOVE_COMIC, 0, 20), V(SE.MOVE_COMIC, 1, 20), V(SE.MOVE_COMIC, 2, 20), V(SE.MOVE_COMIC, 3, 20)) },
 				new KnowEffect { name_ = LT("新展開"), termScr_ = R(V(SE.TERM_SERIAL, 5)), moveScr_ = R(V(SE.MOVE_COMIC, 2, 20)) },
 				new KnowEffect { name_ = LT("人気回"), termScr_ = R(V(SE.TERM_SERIAL, 3)), moveScr_ = R(V(SE.MOVE_COMIC, 0, 10), V(SE.MOVE_COMIC, 1, 10)) },
 			};
