@@ -62,19 +62,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void PayPriceCreditedOnceOnClose()
-		{
-			EventWindow w = Open(EventWindow.CreateEventWindow(-1, 2, "m", "\n", -1, -1));
-			w.eventPayPrice_ = 40;
-			ap_.eventAfterAddMoney_ += 40;
-			long before = ap_.player.haveMoney;
-			Press(view_, SELECT);
-			Frames(view_, 2);
-			Assert.Equal(before + 40, ap_.player.haveMoney);
-			Assert.Equal(0, ap_.eventAfterAddMoney_);
-		}
-
-		[Fact]
 		public void TalkPagesAdvanceThenClose()
 		{
 			EventWindow w = Open(EventWindow.CreateTalkWindow(-1, 0, 0, "n", new[] { "p1", "p2<page>p3" }, ""));

@@ -181,7 +181,7 @@ namespace resource
 			return o;
 		}
 
-		// the one-shot waiting for its result is judged: 2-4 is paid on closing, 3-4 raise confidence
+		// the one-shot waiting for its result is judged: 2-4 is paid once the window queue is empty, 3-4 raise confidence
 		public static EventWindow CreateReadOneResult(int after, Comic comic)
 		{
 			AppData ap = AppData.GetInstance();

@@ -153,7 +153,7 @@ namespace resource
 			return true;
 		}
 
-		// the episode is printed: its reader rank joins the history and its fee is paid on closing
+		// the episode is printed: its reader rank joins the history and its fee is paid once the window queue is empty
 		public static EventWindow CreateRecieveSerial(int after, Publisher pub, Comic comic)
 		{
 			AppData ap = AppData.GetInstance();
