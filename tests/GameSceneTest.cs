@@ -210,6 +210,44 @@ namespace Tests
 			Assert.Contains(Enumerable.Range(0, Ap.subEvent.Size()), i => ((EventWindow)Ap.subEvent.ElementAt(i)).GetWindowType() == EventWindow.TYPE_DEAD_LINE);
 		}
 
+		// the missed deadline lowers confidence; the advice comes on the 121st pass of hour 21
+		[Fact]
+		public void NoRequestAdviceAfterAFallInConfidence()
+		{
+			GameView v = TestGame.Quiet();
+			Pub0.confidence_ = 3;
+			Ap.player.requestIndex_ = 0;
+			Ap.player.requestState_[0] = 1;
+			Pub0.deadLine_ = 0;
+			TurnTo(v, 20);
+			for (int i = 0; i < 121; i++)
+			{
+				for (int k = 0; k < 20 && 0 < Ap.subEvent.Size(); k++) TestGame.Press(v, TestGame.SELECT);
+				TurnTo(v, 21);
+			}
+			TestGame.Frames(v, 1);
+			Assert.Contains(v.GetGraphics().GetCalls(), c => c.text != null && c.text.Contains("依頼が来ない"));
+		}
+
+		// the end notice waits for the planned 20 episodes: episode 10 is followed by an 11th that is not the last
+		[Fact]
+		public void SerialGoesOnPastEpisodeEleven()
+		{
+			GameView v = TestGame.Quiet();
+			Ap.player.requestIndex_ = 0;
+			Ap.player.requestState_[0] = 2;
+			Ap.player.createType_ = 2;
+			Ap.player.serialIndex_ = 5;
+			Comic c = NewComic(5, 12);
+			c.serialNum_ = 10;
+			c.createEndFlag_ = 0;
+			Array.Fill(c.serialEventCount_, 99);
+			Pub0.deadLine_ = 0;
+			TurnTo(v, 20);
+			for (int k = 0; k < 30 && 0 < Ap.subEvent.Size(); k++) TestGame.Press(v, TestGame.SELECT);
+			Assert.Equal(new[] { 11, 0 }, new[] { c.serialNum_, c.serialState_ });
+		}
+
 		[Fact]
 		public void DeadLineExeGivesSerialOneDayExtension()
 		{
@@ -235,6 +273,27 @@ namespace Tests
 			Assert.True(Scene.Pro15Hour(c));
 			Assert.Equal(state, c.comicState_);
 			Assert.Equal(pay, Ap.eventAfterAddMoney_);
+		}
+
+		[Fact]
+		public void PrizeMoneyArrivesAfterTheLastWindowCloses()
+		{
+			GameView v = TestGame.Quiet();
+			Pub0.confidence_ = 0;
+			Comic c = NewComic(1, 2);
+			c.param_ = new[] { 250, 250, 250, 250 };
+			c.contributeJudgeDay_ = Ap.player.stateList[10] = Pub0.releaseDate_[0];
+			long money = Ap.player.haveMoney;
+			TurnTo(v, 15);
+			for (int i = 0; i < 50 && 1 < Ap.subEvent.Size(); i++)
+			{
+				TestGame.Press(v, TestGame.SELECT);
+				Assert.Equal(money, Ap.player.haveMoney);
+			}
+			TestGame.Press(v, TestGame.SELECT);
+			TestGame.Frames(v, 1);
+			Assert.Equal(new[] { 0, 17 }, new[] { Ap.subEvent.Size(), c.comicState_ });
+			Assert.Equal(money + 50, Ap.player.haveMoney);
 		}
 
 		[Theory, InlineData(9, true), InlineData(20, false)]
