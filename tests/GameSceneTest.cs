@@ -229,9 +229,10 @@ namespace Tests
 			Assert.Contains(v.GetGraphics().GetCalls(), c => c.text != null && c.text.Contains("依頼が来ない"));
 		}
 
-		// the end notice waits for the planned 20 episodes: episode 10 is followed by an 11th that is not the last
-		[Fact]
-		public void SerialGoesOnPastEpisodeEleven()
+		// the end notice waits for the planned 20 episodes: a serial going well has an 11th episode that is not the
+		// last; one with poor ranks is cut
+		[Theory, InlineData(250, 0), InlineData(0, 2)]
+		public void SerialGoesOnPastEpisodeElevenUnlessItsRanksArePoor(int param, int serialState)
 		{
 			GameView v = TestGame.Quiet();
 			Ap.player.requestIndex_ = 0;
@@ -240,12 +241,13 @@ namespace Tests
 			Ap.player.serialIndex_ = 5;
 			Comic c = NewComic(5, 12);
 			c.serialNum_ = 10;
+			c.param_ = new[] { param, param, param, param };
 			c.createEndFlag_ = 0;
 			Array.Fill(c.serialEventCount_, 99);
 			Pub0.deadLine_ = 0;
 			TurnTo(v, 20);
 			for (int k = 0; k < 30 && 0 < Ap.subEvent.Size(); k++) TestGame.Press(v, TestGame.SELECT);
-			Assert.Equal(new[] { 11, 0 }, new[] { c.serialNum_, c.serialState_ });
+			Assert.Equal(new[] { 11, serialState }, new[] { c.serialNum_, c.serialState_ });
 		}
 
 		[Fact]

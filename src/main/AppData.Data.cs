@@ -159,8 +159,10 @@ namespace main
 				rankData_[i] = rd;
 			}
 
-			// the first whose terms hold is taken, so the later episodes come first
+			// the first whose terms hold is taken: 0 the end for poor ranks (GameScene's event 84), then the end notice one
+			// episode before the planned 20 (Publisher.maxSerialNum_), then the later episodes first
 			knowEffect_ = new KnowEffect[] {
+				new KnowEffect { name_ = LT("打ち切り"), effectType_ = 1, termScr_ = R(V(SE.TERM_SERIAL, 3), V(SE.TERM_LOW_RANK, 17)), moveScr_ = none },
 				new KnowEffect { name_ = LT("最終回予告"), effectType_ = 1, termScr_ = R(V(SE.TERM_SERIAL, 19)), moveScr_ = R(V(SE.MOVE_COMIC, 0, 20), V(SE.MOVE_COMIC, 1, 20), V(SE.MOVE_COMIC, 2, 20), V(SE.MOVE_COMIC, 3, 20)) },
 				new KnowEffect { name_ = LT("引き延ばし"), effectType_ = 2, termScr_ = R(V(SE.TERM_SERIAL, 15)), moveScr_ = R(V(SE.MOVE_COMIC, 3, -10)) },
 				new KnowEffect { name_ = LT("新展開"), termScr_ = R(V(SE.TERM_SERIAL, 5)), moveScr_ = R(V(SE.MOVE_COMIC, 2, 20)) },

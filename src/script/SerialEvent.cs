@@ -9,7 +9,8 @@ namespace script
 	public class SerialEvent
 	{
 		// term rows {command, a, b}
-		public const int TERM_SERIAL = 1, TERM_CONFIDENCE = 2, TERM_RANK = 3, TERM_SALE = 4, TERM_FLAG = 5;
+		// TERM_RANK: the last rank is a or better; TERM_LOW_RANK: a or worse
+		public const int TERM_SERIAL = 1, TERM_CONFIDENCE = 2, TERM_RANK = 3, TERM_SALE = 4, TERM_FLAG = 5, TERM_LOW_RANK = 6;
 		// move rows {command, a, b}
 		public const int MOVE_COMIC = 0, MOVE_CONFIDENCE = 1, MOVE_MONEY = 2, MOVE_FLAG = 3, MOVE_EXP = 4, MOVE_MOVIE = 5;
 
@@ -38,6 +39,7 @@ namespace script
 					case TERM_RANK: ok = 0 < comic.rankHistory.Size() && ((int[])comic.rankHistory.LastElement())[0] <= p[1]; break;
 					case TERM_SALE: ok = p[1] <= comic.comicSaleAllNum_; break;
 					case TERM_FLAG: ok = comic.serialEventFlag_[p[1]] == p[2]; break;
+					case TERM_LOW_RANK: ok = 0 < comic.rankHistory.Size() && p[1] <= ((int[])comic.rankHistory.LastElement())[0]; break;
 				}
 				if (!ok)
 				{
