@@ -19,7 +19,6 @@ namespace Tests
 			ap.comicList_ = new Vector();
 			ap.moveIcon_ = new Vector();
 			ap.workWindow_ = null;
-			ap.eventAfterAddMoney_ = 0;
 			GameView view = GameView.GetInstance();
 			view.Start();
 			return view;

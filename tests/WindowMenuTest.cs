@@ -338,13 +338,12 @@ namespace Tests
 			RoomObject o = Furniture();
 			int[] skill = (int[])P.skillState.Clone();
 			o.item_ = new RoomItem(o, 0);
-			P.UpdateEquip();
+			Assert.Equal(skill[0] + 1, P.GetTotalParam()[0]);
 			Ap.subEvent.AddElement(EW.CreateUseItem(-1, o, 0));
 			Pick(v, 0);
 			Assert.Equal(skill[0] + 1, P.GetTotalParam()[0]);
 			T.Press(v, T.SELECT);
 			o.item_ = new RoomItem(o, 1);
-			P.UpdateEquip();
 			Ap.subEvent.AddElement(EW.CreateUseItem(-1, o, 0));
 			T.Press(v, T.SOFT1);
 			Pick(v, 1);

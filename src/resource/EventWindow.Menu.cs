@@ -606,7 +606,6 @@ namespace resource
 			if (r == 1 || r == 2) ap_.SaveSettingData();
 			if (r != 3) return false;
 			((form.GameScene)bririlin.unity.form.FormManager.GetInstance().GetCurrentForm()).MoveInit(++ap_.player.stateList[11]);
-			ap_.player.UpdateEquip();
 			ap_.subEvent.InsertElementAt(CreateDialogWindow(-1, BririlinText.LT("引っ越しました"), 0), 0);
 			return true;
 		}
@@ -659,7 +658,6 @@ namespace resource
 				}
 				p.haveMoney -= ITEM_PRICE[b];
 				useItemObj_.item_ = new RoomItem(useItemObj_, b);
-				p.UpdateEquip();
 				ap_.subEvent.InsertElementAt(CreateDialogWindow(-1, BririlinText.LT("購入しました"), 0), 0);
 				return true;
 			}
