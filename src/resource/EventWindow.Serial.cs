@@ -1,20 +1,10 @@
-using System.Resources;
-using System.IO;
-using System.IO.Compression;
-using System.Security.Cryptography;
-
-using bririlin.unity;
 using bririlin.unity.util;
 using bririlin.unity.ui;
 using bririlin.unity.surface;
 
-using mySystem;
-using mySystem.lib;
 using mySystem.ui;
-using mySystem.lib.counter;
 
 using main;
-using objects;
 using script;
 
 namespace resource
