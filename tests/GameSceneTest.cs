@@ -58,6 +58,22 @@ namespace Tests
 			Assert.Equal((AppData.roomWalkPos[1][0].y + work.pos_.y - 24) * 4096, author.pos_.y);
 		}
 
+		// Init sets up the meeting with the meeting's type (comic 1: the author speaks first), not the readers' type.
+		[Fact]
+		public void InitGivesTheMeetingItsOwnType()
+		{
+			GameView v = TestGame.Quiet();
+			NewComic(1, 13);
+			NewComic(2, 2);
+			Run(v, 1);
+			Scene.Init();
+			Run(v, 80);
+			string[] talk = { "悩むなぁ…", "なるほど", "たしかに", "一理ある", "ためしに…", "厳しいな", "いけるぞ", "いいかも" };
+			var said = v.GetGraphics().GetCalls().Where(c => talk.Contains(c.text)).ToList();
+			Assert.NotEmpty(said);
+			Assert.All(said, c => Assert.True(c.x < 120));
+		}
+
 		[Fact]
 		public void QueuedWindowTakesTheFrameThenDeferredMoneyIsCredited()
 		{
@@ -145,6 +161,16 @@ namespace Tests
 			Run(v, 1);
 			Assert.Equal(EventWindow.TYPE_CREATE, TestGame.Top().GetWindowType());
 			Assert.Equal(1, Ap.subEvent.Size());
+			// with the assistant room the column holds all six entries; the fourth is the assistant menu
+			Ap.subEvent.RemoveElementAt(0);
+			Ap.player.stateList[11] = 2;
+			Scene.MoveInit(2);
+			Run(v, 1);
+			var col = v.GetGraphics().GetCalls().Where(c => c.image == 0x70).ToList();
+			Assert.Equal(6, col.Count);
+			v.Tap(col[3].x + 1, col[3].y + 1);
+			Run(v, 2);
+			Assert.Contains(v.GetGraphics().GetCalls(), c => c.text == "雇う");
 		}
 
 		[Fact]

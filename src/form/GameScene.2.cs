@@ -848,7 +848,7 @@ namespace form
                                 playerHuman3.ForwardClockProcess();
                                 if (ForwardClockProcess(num17))
                                 {
-                                    GetMyNum();
+                                    return GetMyNum();
                                 }
                                 mainErrLine_ = 40;
                             }

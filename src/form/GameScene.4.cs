@@ -155,10 +155,6 @@ namespace form
 			int buttonCount = 0x0;
 			for (int i = 0x0; i < 0x6; i++)
 			{
-				if (i >= 0x3)
-				{
-					break;
-				}
 				if (i == 0x3 && !hasAssistant)
 				{
 					continue;

@@ -264,8 +264,8 @@ namespace form
 		    		bririlin.unity.graphics.Offscreen.CreateOffscreen( DynamicRender, null, GetLayoutMethod, 0 );
 		    }
 			
-			InitReader( meetingProductionType_ );
-			InitMeeting( readingProductionType_ );
+			InitReader( readingProductionType_ );
+			InitMeeting( meetingProductionType_ );
 			
 			return true;
 		}
