@@ -148,9 +148,9 @@ namespace Tests
 			one.ParamPro();
 			Assert.Equal(4, one.comicState_);
 			Assert.Equal(1, Ap.player.actionState[1]);
-			Assert.Equal(1, Ap.popUpMessasge.Size());
+			Assert.Equal(1, Ap.popUpMessage.Size());
 			one.ParamPro();
-			Assert.Equal(1, Ap.popUpMessasge.Size());
+			Assert.Equal(1, Ap.popUpMessage.Size());
 			serial.ParamPro();
 			Assert.Equal(12, serial.comicState_);
 			Assert.Equal(0, serial.createEndFlag_);
@@ -211,15 +211,15 @@ namespace Tests
 		[Fact]
 		public void ZsortOrdersByY()
 		{
-			Ap.ZSrotListClear();
+			Ap.ZSortListClear();
 			Ap.InsertGameObject(0, 0, 5, 30);
 			Ap.InsertGameObject(1, 1, 9, 10);
 			Ap.InsertGameObject(2, 2, 1, 20);
 			Ap.Zsort();
-			Assert.Equal(new[] { 1, 2, 0 }, Ap.ZSrotList.Select(e => e[1]));
-			Ap.ZSrotListClear();
+			Assert.Equal(new[] { 1, 2, 0 }, Ap.ZSortList.Select(e => e[1]));
+			Ap.ZSortListClear();
 			Ap.Zsort();
-			Assert.Empty(Ap.ZSrotList);
+			Assert.Empty(Ap.ZSortList);
 		}
 
 		[Fact]

@@ -15,7 +15,7 @@ namespace Tests
 			AppData ap = AppData.GetInstance();
 			ap.LoadData();
 			ap.subEvent = new Vector();
-			ap.popUpMessasge = new Vector();
+			ap.popUpMessage = new Vector();
 			ap.comicList_ = new Vector();
 			ap.moveIcon_ = new Vector();
 			ap.workWindow_ = null;
@@ -30,7 +30,7 @@ namespace Tests
 			GameView view = Start();
 			view.Update();
 			AppData.GetInstance().subEvent = new Vector();
-			AppData.GetInstance().popUpMessasge = new Vector();
+			AppData.GetInstance().popUpMessage = new Vector();
 			return view;
 		}
 

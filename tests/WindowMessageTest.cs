@@ -155,11 +155,11 @@ namespace Tests
 		}
 
 		[Fact]
-		public void RecieveSerialAddsRankEntry()
+		public void ReceiveSerialAddsRankEntry()
 		{
 			Comic c = NewComic(12, 5000);
 			c.serialNum_ = 3;
-			Close(Open(EventWindow.CreateRecieveSerial(-1, Pub(3), c)));
+			Close(Open(EventWindow.CreateReceiveSerial(-1, Pub(3), c)));
 			Assert.Equal(1, c.rankHistory.Size());
 			int[] e = (int[])c.rankHistory.ElementAt(0);
 			Assert.InRange(e[0], 1, 20);

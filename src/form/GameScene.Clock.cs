@@ -64,10 +64,10 @@ namespace form {
 					if (ap_.CheckExeEvent(28) || debugInfoFinish) {
 						//ゲームクリア イベント
 						if (ap_.ExeFixedEvent(28) || debugInfoFinish) {
-							// clearBonus_ must be set before ColHightScore runs, so that the
+							// clearBonus_ must be set before ColHighScore runs, so that the
 							// stored high score includes it.
 							this.ap_.player.netRank_.clearBonus_ = 10000000;
-							this.ap_.player.netRank_.hightScore = this.ap_.player.netRank_.ColHightScore();
+							this.ap_.player.netRank_.highScore = this.ap_.player.netRank_.ColHighScore();
 
 							//次のプレーで利用するﾌﾗｸﾞをここで設定する。
 							ap_.systemGameModeClearFlag_[ap_.player.myRoad_] = 0;
@@ -153,9 +153,9 @@ namespace form {
 				int[] total = ap_.player.GetTotalParam ();
 				if (total [0] * 10 > ap_.player.physicalPoint_) {
 					ap_.player.CalcDreamingRecover ();
-					if (ap_.player.dreamingRecverId_ > 0) {
+					if (ap_.player.dreamingRecoverId_ > 0) {
 						ap_.sndMana_.PlaySe (7);
-						int add = (int)ap_.player.dreamingRecoverData_ [ap_.player.dreamingRecverId_] [0];
+						int add = (int)ap_.player.dreamingRecoverData_ [ap_.player.dreamingRecoverId_] [0];
 						ap_.player.physicalPoint_ += add * 10;
 						if (total [0] * 10 <= ap_.player.physicalPoint_) {
 							ap_.player.physicalPoint_ = total [0] * 10;
@@ -183,8 +183,8 @@ namespace form {
 			}
 			//ランキングの更新
 			if (ap_.player.stateList[4] == 1 && state == 9) {
-				ap_.popUpMessasge.AddElement (EventWindow.CreatePopUpMessage (-1, 8, 5, LT("資産ﾗﾝｷﾝｸﾞの更新が\nありました。"), 0, 0));
-				ap_.UpDataRanking ();
+				ap_.popUpMessage.AddElement (EventWindow.CreatePopUpMessage (-1, 8, 5, LT("資産ﾗﾝｷﾝｸﾞの更新が\nありました。"), 0, 0));
+				ap_.UpdateRanking ();
 
 				if( ap_.CheckExeEvent(51) ){
 					ap_.ExeFixedEvent(51);
@@ -230,8 +230,8 @@ namespace form {
 				// The first date-5 pass only clears firstShopSkip_, and the shop list is not
 				// refreshed on it.
 				if (!firstShopSkip_) {
-					ap_.popUpMessasge.AddElement (EventWindow.CreatePopUpMessage (-1, 8, 5, LT("買い物ﾘｽﾄが更新されました。"), 0, 0));
-					ap_.UpDataShopList ();
+					ap_.popUpMessage.AddElement (EventWindow.CreatePopUpMessage (-1, 8, 5, LT("買い物ﾘｽﾄが更新されました。"), 0, 0));
+					ap_.UpdateShopList ();
 					if( ap_.CheckExeEvent(52) ){
 						ap_.ExeFixedEvent(52);
 					}
@@ -281,13 +281,13 @@ namespace form {
 							// Both branches set the flags to 1, so each nomination is judged only
 							// once.
 							if( publisher.getTrophyFlag_[2] == 1 && comic.nominationFlag_ == 0){
-								if( SerialEvent.TermAnalysis(ap_.subEvent, publisher.winnigTerm_, publisher.winnigTermStr_ , comic, publisher) == true ){
-									SerialEvent.MoveAnalysis(ap_.subEvent, publisher.winnigOKMove_, publisher.winnigOKStr_, comic, publisher, true);
+								if( SerialEvent.TermAnalysis(ap_.subEvent, publisher.winningTerm_, publisher.winningTermStr_ , comic, publisher) == true ){
+									SerialEvent.MoveAnalysis(ap_.subEvent, publisher.winningOKMove_, publisher.winningOKStr_, comic, publisher, true);
 									publisher.nominatFlag_ = 1;
 									comic.nominationFlag_ = 1;
 								}
 								else{
-									SerialEvent.MoveAnalysis(ap_.subEvent, publisher.winnigNGMove_, publisher.winnigNGStr_ , comic, publisher, false);
+									SerialEvent.MoveAnalysis(ap_.subEvent, publisher.winningNGMove_, publisher.winningNGStr_ , comic, publisher, false);
 									publisher.nominatFlag_ = 1;
 									comic.nominationFlag_ = 1;
 								}
@@ -410,7 +410,7 @@ namespace form {
 					}
 				}
 				if (0 < assiPay) {
-					ap_.popUpMessasge.AddElement (EventWindow.CreatePopUpMessage (-1, ap_.player.headID_, ap_.player.bodyID_, LT("今月のｱｼｽﾀﾝﾄの給料\n<0>万円が引かれました。", CanvasEx.CommaSeparate(assiPay)), 0, 0));
+					ap_.popUpMessage.AddElement (EventWindow.CreatePopUpMessage (-1, ap_.player.headID_, ap_.player.bodyID_, LT("今月のｱｼｽﾀﾝﾄの給料\n<0>万円が引かれました。", CanvasEx.CommaSeparate(assiPay)), 0, 0));
 					ap_.player.haveMoney -= assiPay;
 				}
 			}
@@ -556,13 +556,13 @@ namespace form {
 								}
 							}
 						}
-						bool finall = true;
+						bool allTermsMet = true;
 						for (int j = 0; j < isFin.Length; j++) {
 							if (!isFin [j]) {
-								finall = false;
+								allTermsMet = false;
 							}
 						}
-						if (finall) {
+						if (allTermsMet) {
 							ap_.ExeFixedEvent (7);
 							ap_.subEvent.AddElement (EventWindow.CreateEventWindow(-1, 4, rankData.name_, "\n", 0, -1));
 							// The rank is raised before the check below, so reaching rank 10 fires
@@ -690,7 +690,7 @@ namespace form {
 								rousingRate = 0;
 							}
 							int[] ret = publisher.GetPointJudgment (rousingRate, publisher.ColComicPoint(comic, false), comic);
-							if (AppData.DEBUG_INFO && AppData.GetDebugFlag (PINCH_SACLE_PADDING)) {
+							if (AppData.DEBUG_INFO && AppData.GetDebugFlag (PINCH_SCALE_PADDING)) {
 								CanvasEx.ShowDialog (string.Empty, AppData.debugComicStr_);
 								AppData.debugComicStr_ = string.Empty;
 							}
@@ -704,7 +704,7 @@ namespace form {
 								int confidence = publisher.confidence_;
 								int prize = int.MinValue;
 								//新人大賞　佳作　最終候補賞
-								string[] prizeWinningescription = {
+								string[] prizeWinningDescription = {
 									LT("なんと…\n新人大賞を受賞しました!\nこのあと表彰式が行われます。\n\nおめでとうございます。"),
 									LT("佳作を受賞しました!\nこちらが賞金になります。\n\nおめでとうございます。"),
 									LT("最終候補賞を受賞しました!\nこちらが賞金になります。"),
@@ -731,7 +731,7 @@ namespace form {
 									string[] talk2 = {
 										LT("この度は、<0>に投稿ありがとうございます。", publisher.magazineName),
 										LT("今回の選考では<0>先生の作品が…", ap_.player.GetFamilyName(true)),
-										prizeWinningescription [prize]
+										prizeWinningDescription [prize]
 									};
 									ap_.subEvent.AddElement (EventWindow.CreateTalkWindow(-1, publisher.headID_, publisher.bodyID_, publisher.GetName(), talk2, string.Empty));
 									//新人大賞
@@ -934,20 +934,20 @@ namespace form {
 						if( AppData.DEBUG_INFO ){
 							Log.Info("盗作wait="+ap_.plagiarismWait_);
 						}
-						bool isSsremembers = false;
+						bool plagiarismCheck = false;
 						// The plagiarism roll happens only on the tick the wait reaches 0. After
 						// that the wait stays 0, so each countdown gives one chance.
 						if(0 < ap_.plagiarismWait_){
 							ap_.plagiarismWait_--;
 							if( ap_.plagiarismWait_ <= 0 ){
-								isSsremembers = true;
+								plagiarismCheck = true;
 							}
 						}
 						int ratio = CanvasEx.GetRandInt(gc_, 100);
-						if( isSsremembers && AppData.DEBUG_INFO ){
+						if( plagiarismCheck && AppData.DEBUG_INFO ){
 							Log.Info("発覚確率="+ratio+"<=5");
 						}
-						if( isSsremembers && ratio <= 5){
+						if( plagiarismCheck && ratio <= 5){
 							TalkData talkData = ap_.talkList_[109];
 							string name = publisher.GetName();
 							int headId = publisher.headID_;
@@ -1021,10 +1021,10 @@ namespace form {
 									count ++;
 								}
 							}
-							if (1 < count && comic.comicMaxSaleUpdataFlag_ == 1) {
-								ap_.player.maxSaleUpdataAnimCount_ = 500;
-								comic.comicMaxSaleUpdataFlag_ = 0;
-								ap_.popUpMessasge.AddElement(EventWindow.CreatePopUpMessage(-1, 8, 5, LT("コミックス売上新記録を達成しました。"), 0, 0));
+							if (1 < count && comic.comicMaxSaleUpdateFlag_ == 1) {
+								ap_.player.maxSaleUpdateAnimCount_ = 500;
+								comic.comicMaxSaleUpdateFlag_ = 0;
+								ap_.popUpMessage.AddElement(EventWindow.CreatePopUpMessage(-1, 8, 5, LT("コミックス売上新記録を達成しました。"), 0, 0));
 							}
 						}
 						int number = 0;

@@ -19,7 +19,7 @@ namespace form
 		public override void Draw(Graphics g)
 		{
 			base.Draw(g);
-			GraphicsEx.SetFontSize(g, GraphicsEx.DEFUALT_FONT_SIZE);
+			GraphicsEx.SetFontSize(g, GraphicsEx.DEFAULT_FONT_SIZE);
 			int x = g.GetOriginX();
 			int y = g.GetOriginY();
 			int w = (view_.GetGameWidth() - 0xf0) / 0x2;
@@ -58,7 +58,7 @@ namespace form
 			}
 			// moonPos_ is kept at 4096 units per pixel. For example, 0x28000 puts the moon at x
 			// 40.
-			GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(0x2), (int)(this.moonPos_.x / 0x1000), (int)(this.moonPos_.y / 0x1000), 0xbc, 0x22, PINCH_SACLE_PADDING, TOP_INFOBAR_SIZE);
+			GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(0x2), (int)(this.moonPos_.x / 0x1000), (int)(this.moonPos_.y / 0x1000), 0xbc, 0x22, PINCH_SCALE_PADDING, TOP_INFOBAR_SIZE);
 			this.DrawUpInfoBar(g);
 			int newH = view_.GetGameHeight() - 0xf0;
 			// The bottom info bar and the meeting and reader views draw relative to the bottom 240
@@ -143,7 +143,7 @@ namespace form
 			g.SetOrigin(0x0, 0x0);
 			int positionTop = 0x0;
 			int offSetTop = 0x50;
-			int btnSize = PINCH_SACLE_PADDING;
+			int btnSize = PINCH_SCALE_PADDING;
 			int size = 0x5;
 			if (hasAssistant)
 			{
@@ -247,9 +247,9 @@ namespace form
 			g.SetOrigin(w, h);
 			this._drawRescueCar(g);
 			// Only the first queued popup is drawn, and only while no sub-event is waiting.
-			if (0x0 < ap_.popUpMessasge.Size() && ap_.subEvent.Size() <= 0x0)
+			if (0x0 < ap_.popUpMessage.Size() && ap_.subEvent.Size() <= 0x0)
 			{
-				EventWindow popupEvt = (EventWindow)ap_.popUpMessasge.ElementAt(0x0);
+				EventWindow popupEvt = (EventWindow)ap_.popUpMessage.ElementAt(0x0);
 				popupEvt.Draw(g);
 			}
 			if (ap_.workWindow_ != null && ap_.workWindow_.GetWindowType() == 0x2c)

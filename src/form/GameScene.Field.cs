@@ -30,7 +30,7 @@ namespace form
             GraphicsEx.UseCamera();
 
             // zsortのリストのクリア
-            ap_.ZSrotListClear();
+            ap_.ZSortListClear();
 
             // ルームの描画
             for (int i = 0; i < ap_.room_.Length; i++) {
@@ -282,8 +282,8 @@ namespace form
 
             int wallCount = 0;
             Human lockHuman = null;
-            for (int i = 0; i < ap_.ZSrotList.Length; i++) {
-                int[] info = ap_.ZSrotList[i];
+            for (int i = 0; i < ap_.ZSortList.Length; i++) {
+                int[] info = ap_.ZSortList[i];
                 switch (info[0]) {
                     case 0: // human
                         Human human = (Human) ap_.human_.ElementAt(info[1]);
@@ -379,7 +379,7 @@ namespace form
                     AppData.DrawNumImage(g, ap_.commonImg.GetImg(1), "" + physicalVal, wx + 34, wy + 10, 1, 54, 10, 12, 0, 4);
                     AppData.DrawNumImage(g, ap_.commonImg.GetImg(1), "" + paramVal, wx + 71, wy + 10, 1, 54, 10, 12, 0, 4);
                 }
-                if (ap_.player.dreamingRecverId_ > 0) {
+                if (ap_.player.dreamingRecoverId_ > 0) {
                     Room room = ap_.GetRoom(2);
                     RoomObject obj = null;
                     for (int i = 0; i < room.obj_.Length; i++) {
@@ -394,11 +394,11 @@ namespace form
                         GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(168), px, py);
 
                         String t = null;
-                        t = (String) ap_.player.dreamingRecoverData_[ap_.player.dreamingRecverId_][1];
+                        t = (String) ap_.player.dreamingRecoverData_[ap_.player.dreamingRecoverId_][1];
                         g.SetColor(GraphicsEx.DEFAULT_COLOR_BLACK);
                         GraphicsEx.DrawStringEx(g, t, px + 55 - 1 + g.GetOriginX(), py + 21 + g.GetOriginY(), 2);
 
-                        int addVal = (int) ap_.player.dreamingRecoverData_[ap_.player.dreamingRecverId_][0];
+                        int addVal = (int) ap_.player.dreamingRecoverData_[ap_.player.dreamingRecoverId_][0];
                         GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(53), px + 12 - 1, py + 28 - 2);
                         GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(169), px + 70, py + 28);
                         AppData.DrawNumImage(g, ap_.commonImg.GetImg(1), "" + addVal, px + 65, py + 28, 1, 54, 10, 12, 0, 4);
@@ -438,9 +438,9 @@ namespace form
 
                         Human playerHum = ap_.GetPlayerHuman();
                         if (selectDesk_.deskRegistNum_ == int.MaxValue && !playerHum.GetSleepDown() && !ap_.player.CheckSleepTime()) {
-                            GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(170), selectDesk_.pos_.x + dSt.x + PINCH_SACLE_PADDING, selectDesk_.pos_.y
+                            GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(170), selectDesk_.pos_.x + dSt.x + PINCH_SCALE_PADDING, selectDesk_.pos_.y
                                     + dSt.y + 70 - 30);
-                            AddTouchListExScale(4, selectDesk_.pos_.x + dSt.x - originX + PINCH_SACLE_PADDING, 
+                            AddTouchListExScale(4, selectDesk_.pos_.x + dSt.x - originX + PINCH_SCALE_PADDING, 
                                     selectDesk_.pos_.y + dSt.y + 70 - 30 + originY, 32, 32, 65564, null);
                         }
                     }
@@ -577,7 +577,7 @@ namespace form
                         int wy = human.pos_.y / 4096 - 20 - 10;
                         ObjectData objData = ap_.objData_[obj.defType][obj.objType_];
                         if (objData.LvUpScr_.Length < objData.Lv + 1 && obj.objType_ != 0) {
-                            GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(14), wx + PINCH_SACLE_PADDING - 10 + 5 + 2 - 1 - 2 + 1, wy + 2 - 4 + 2 - 1
+                            GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(14), wx + PINCH_SCALE_PADDING - 10 + 5 + 2 - 1 - 2 + 1, wy + 2 - 4 + 2 - 1
                                     + 2 - 1 + 1 + 1, 133, 162, 20, 8);
                         }
                         else {
@@ -614,7 +614,7 @@ namespace form
                             sy = 59;
                             sx = 162;
                         }
-                        GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(14), hpos.x / 4096 - 8, hpos.y / 4096 + PINCH_SACLE_PADDING - 3
+                        GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(14), hpos.x / 4096 - 8, hpos.y / 4096 + PINCH_SCALE_PADDING - 3
                                 + 2, sy, sx, 49, 16);
                     }
                 }

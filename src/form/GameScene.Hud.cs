@@ -106,7 +106,7 @@ namespace form
 			{
 				if (bririlin.unity.util.Language.English())
 				{
-					GraphicsEx.SetFontSize(g, GraphicsEx.DEFUALT_FONT_SIZE - 1);
+					GraphicsEx.SetFontSize(g, GraphicsEx.DEFAULT_FONT_SIZE - 1);
 				}
 				GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(76), 0, 223, 0, 67, 240, 17);
 				GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(14), 5, 225, 114, 131, 21, 12);
@@ -139,7 +139,7 @@ namespace form
 					{
 						GraphicsEx.DrawAnchorString(g, LT("<0>巻", comic.comicSaleNum_), 142, 238, 4);
 					}
-					if (0 < ap_.player.maxSaleUpdataAnimCount_ && blink.BlinkCount())
+					if (0 < ap_.player.maxSaleUpdateAnimCount_ && blink.BlinkCount())
 					{
 						GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(14), 120, 226, 111, 147, 38, 14);
 					}
@@ -163,7 +163,7 @@ namespace form
 				}
 				if (bririlin.unity.util.Language.English())
 				{
-					GraphicsEx.SetFontSize(g, GraphicsEx.DEFUALT_FONT_SIZE);
+					GraphicsEx.SetFontSize(g, GraphicsEx.DEFAULT_FONT_SIZE);
 				}
 				GraphicsEx.SetOffsetPos(0, -17);
 			}
@@ -213,7 +213,7 @@ namespace form
 						{
 							g.SetColor(60, 24, 96);
 						}
-						GraphicsEx.SetFontSize(g, GraphicsEx.DEFUALT_FONT_SIZE - 1);
+						GraphicsEx.SetFontSize(g, GraphicsEx.DEFAULT_FONT_SIZE - 1);
 						if (bririlin.unity.util.Language.English())
 						{
 							TextLayout.Draw(g, ap_.knowEffect_[knowEffect].name_, 1 + GraphicsEx.GetOffSetPosX(), baseY + 8 + GraphicsEx.GetOffSetPosY(), 64f, 14f, g.GetColor(), 0, 34);
@@ -222,7 +222,7 @@ namespace form
 						{
 							GraphicsEx.DrawAnchorString(g, ap_.knowEffect_[knowEffect].name_, 33, baseY + 20, 2);
 						}
-						GraphicsEx.SetFontSize(g, GraphicsEx.DEFUALT_FONT_SIZE);
+						GraphicsEx.SetFontSize(g, GraphicsEx.DEFAULT_FONT_SIZE);
 					}
 					else if (comic.serialState_ == 2)
 					{
@@ -232,7 +232,7 @@ namespace form
 					{
 						if (bririlin.unity.util.Language.English())
 						{
-							GraphicsEx.SetFontSize(g, GraphicsEx.DEFUALT_FONT_SIZE - 1);
+							GraphicsEx.SetFontSize(g, GraphicsEx.DEFAULT_FONT_SIZE - 1);
 						}
 						int labelOffsetX = ((!bririlin.unity.util.Language.English()) ? 0 : (-2));
 						int countOffsetX = ((!bririlin.unity.util.Language.English()) ? 0 : 3);
@@ -240,7 +240,7 @@ namespace form
 						GraphicsEx.DrawAnchorString(g, LT("<0>話", comic.serialNum_), 58 + countOffsetX, baseY + 20, 4);
 						if (bririlin.unity.util.Language.English())
 						{
-							GraphicsEx.SetFontSize(g, GraphicsEx.DEFUALT_FONT_SIZE);
+							GraphicsEx.SetFontSize(g, GraphicsEx.DEFAULT_FONT_SIZE);
 						}
 					}
 				}
@@ -512,7 +512,7 @@ namespace form
 			}
 			else
 			{
-				forcusCameraFlag_ = true;
+				focusCameraFlag_ = true;
 				cursorPressCnt_++;
 			}
 			ColMapBBox();

@@ -233,10 +233,10 @@ namespace form
                     {
                         // Counts down once per frame while no work window is open, and stays
                         // clamped at 0.
-                        ap_.player.maxSaleUpdataAnimCount_--;
-                        if (ap_.player.maxSaleUpdataAnimCount_ < 0)
+                        ap_.player.maxSaleUpdateAnimCount_--;
+                        if (ap_.player.maxSaleUpdateAnimCount_ < 0)
                         {
-                            ap_.player.maxSaleUpdataAnimCount_ = 0;
+                            ap_.player.maxSaleUpdateAnimCount_ = 0;
                         }
                         ap_.player.actionState[2] = 1;
                         gc_.SetSoftLabel(LT("ｾｰﾌﾞ"), LT("ﾒﾆｭｰ"), null, null);
@@ -527,11 +527,11 @@ namespace form
                             {
                                 curLockHumanTime_ = 0;
                                 // Below 100, the free camera follows the cursor only when
-                                // forcusCameraFlag_ is set. From 100 on, flag5 stays true, so the
+                                // focusCameraFlag_ is set. From 100 on, flag5 stays true, so the
                                 // count keeps rising.
                                 if (cursorInvisibleCount_ < 100)
                                 {
-                                    if(forcusCameraFlag_)
+                                    if(focusCameraFlag_)
                                     {
                                         flag5 = GraphicsEx.CenterCamera(ap_.mainCamera_, ap_.mainCurPos_, 240, 240, 200, 1);
                                     }
@@ -560,12 +560,12 @@ namespace form
                         mainErrLine_ = 14;
                         mainErrLine_ = 15;
                         // Only the first pop-up message is processed each frame.
-                        if (0 < ap_.popUpMessasge.Size())
+                        if (0 < ap_.popUpMessage.Size())
                         {
-                            EventWindow eventWindow4 = (EventWindow)ap_.popUpMessasge.ElementAt(0);
+                            EventWindow eventWindow4 = (EventWindow)ap_.popUpMessage.ElementAt(0);
                             if (eventWindow4.Process())
                             {
-                                ap_.popUpMessasge.RemoveElement(eventWindow4);
+                                ap_.popUpMessage.RemoveElement(eventWindow4);
                             }
                         }
                         mainErrLine_ = 16;

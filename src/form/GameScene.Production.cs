@@ -182,7 +182,7 @@ namespace form
 			touchDragCamera_ = on;
 			if (on)
 			{
-				forcusCameraFlag_ = false;
+				focusCameraFlag_ = false;
 				// Straight to the dragged place (no easing), kept inside the camera's min/max area as CenterCamera keeps it.
 				GraphicsEx.CenterCamera(ap_.mainCamera_, new mySystem.lib.geom.Vector2D((ap_.mainCamera_.x + 120 - dx * 100 / ap_.scale_) * 4096,
 					(ap_.mainCamera_.y + 120 - dy * 100 / ap_.scale_) * 4096), 240, 240, int.MaxValue, 1);
@@ -191,7 +191,7 @@ namespace form
 
 		protected override void OnPinch(int n)
 		{
-			pinchScaleValue_ = AppData.Clamp(pinchScaleValue_ + n, SCALE_MIN - PINCH_SACLE_PADDING, SCALE_MAX + PINCH_SACLE_PADDING);
+			pinchScaleValue_ = AppData.Clamp(pinchScaleValue_ + n, SCALE_MIN - PINCH_SCALE_PADDING, SCALE_MAX + PINCH_SCALE_PADDING);
 			SetScale(pinchScaleValue_);
 		}
 	}

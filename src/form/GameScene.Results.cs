@@ -180,13 +180,13 @@ namespace form
 				g.SetColor(112,136,0);
 
 				if(bririlin.unity.util.Language.English() == true){
-					mySystem.ui.GraphicsEx.SetFontSize(g,mySystem.ui.GraphicsEx.DEFUALT_FONT_SIZE-2);		//フォントサイズ
+					mySystem.ui.GraphicsEx.SetFontSize(g,mySystem.ui.GraphicsEx.DEFAULT_FONT_SIZE-2);		//フォントサイズ
 				}
 
 				mySystem.ui.GraphicsEx.DrawStringEx(g,LT("入院中"),19,98,1);
 
 				if(bririlin.unity.util.Language.English() == true){
-					mySystem.ui.GraphicsEx.SetFontSize(g,mySystem.ui.GraphicsEx.DEFUALT_FONT_SIZE);		//フォントサイズ
+					mySystem.ui.GraphicsEx.SetFontSize(g,mySystem.ui.GraphicsEx.DEFAULT_FONT_SIZE);		//フォントサイズ
 				}
 			}else{
 
@@ -195,13 +195,13 @@ namespace form
 				g.SetColor(112,136,0);
 
 				if(bririlin.unity.util.Language.English() == true){
-					mySystem.ui.GraphicsEx.SetFontSize(g,mySystem.ui.GraphicsEx.DEFUALT_FONT_SIZE-2);		//フォントサイズ
+					mySystem.ui.GraphicsEx.SetFontSize(g,mySystem.ui.GraphicsEx.DEFAULT_FONT_SIZE-2);		//フォントサイズ
 				}
 
 				mySystem.ui.GraphicsEx.DrawStringEx(g,LT("入院中"),26,98,1);
 
 				if(bririlin.unity.util.Language.English() == true){
-					mySystem.ui.GraphicsEx.SetFontSize(g,mySystem.ui.GraphicsEx.DEFUALT_FONT_SIZE);		//フォントサイズ
+					mySystem.ui.GraphicsEx.SetFontSize(g,mySystem.ui.GraphicsEx.DEFAULT_FONT_SIZE);		//フォントサイズ
 				}
 			}
 
@@ -241,7 +241,7 @@ namespace form
 					}
 					int[] rate = pub.GetPointJudgment(originalFlag,pub.ColComicPoint(com,false),com);
 
-					if(main.AppData.DEBUG_INFO == true && main.AppData.GetDebugFlag(PINCH_SACLE_PADDING) == true){
+					if(main.AppData.DEBUG_INFO == true && main.AppData.GetDebugFlag(PINCH_SCALE_PADDING) == true){
 						mySystem.ui.CanvasEx.ShowDialog("",main.AppData.debugComicStr_);
 						main.AppData.debugComicStr_ = string.Empty;
 					}
@@ -610,7 +610,7 @@ namespace form
 									}
 								}
 
-								ap_.subEvent.AddElement(resource.EventWindow.CreateRecieveSerial(-1,pub,com));
+								ap_.subEvent.AddElement(resource.EventWindow.CreateReceiveSerial(-1,pub,com));
 								if(scr != Int32.MinValue && com.serialState_ != 2){
 									ap_.subEvent.AddElement(resource.EventWindow.CreateKnowEvent(-1,com));
 								}else{

@@ -11,7 +11,7 @@ namespace form
 	public partial class GameScene : MyFormBase
 	{
 		private const int TOP_INFOBAR_SIZE = 24;
-		private const int PINCH_SACLE_PADDING = 40;
+		private const int PINCH_SCALE_PADDING = 40;
 
 		public const int PRO_STATE_MAIN = 0;
 		public const int PRO_STATE_QUALITY_UP = 1;
@@ -66,7 +66,7 @@ namespace form
 
 		private Vector2D pursueCameraPos_ = new Vector2D();
 		private Counter blink = new Counter(12);
-		private bool forcusCameraFlag_ = true;
+		private bool focusCameraFlag_ = true;
 
 		private Rectangle mapBBox = new Rectangle(int.MaxValue, int.MaxValue, int.MinValue, int.MinValue);
 		private bool firstShopSkip_  = false;
@@ -229,11 +229,11 @@ namespace form
 				// Same 4096 scale: the cursor starts at pixel (120, 50), stored as (491520,
 				// 204800).
 				ap_.mainCurPos_.SetPos(120*4096, 050*4096);
-			    ap_.UpdataWall();
+			    ap_.UpdateWall();
 				oldDate_ = ap_.player.stateList[4];
 				oldMonth_ = ap_.player.stateList[3];
 				ap_.player.UpdateEquip();
-				ap_.UpDataShopList();
+				ap_.UpdateShopList();
 				firstShopSkip_ = true;
 			}
 			// Runs on every Init, not only after a load, so returning to this scene always clears
@@ -293,7 +293,7 @@ namespace form
 	                );
 		        }
 		    }
-            ap_.UpdataWall();
+            ap_.UpdateWall();
 			ap_.cameraMode_ = 0;
 			ap_.curLockHumanIndex_ = int.MinValue;
 		}

@@ -120,9 +120,9 @@ namespace main
 						nominatTerm_ = R(V(SE.TERM_SERIAL, 5), V(SE.TERM_RANK, 5)), nominatTermStr_ = new string[] { LT("条件：連載5話以上"), LT("条件：読者アンケート5位以内") },
 						nominatOKMove_ = R(V(SE.MOVE_CONFIDENCE, 1)), nominatOKStr_ = new string[] { LT("作品が賞の候補に選ばれました。") },
 						nominatNGMove_ = none, nominatNGStr_ = new string[] { LT("今回は賞の候補に選ばれませんでした。") },
-						winnigTerm_ = R(V(SE.TERM_RANK, 3)), winnigTermStr_ = new string[] { LT("条件：読者アンケート3位以内") },
-						winnigOKMove_ = R(V(SE.MOVE_MONEY, 100), V(SE.MOVE_EXP, 20)), winnigOKStr_ = new string[] { LT("作品が賞を受賞しました。") },
-						winnigNGMove_ = none, winnigNGStr_ = new string[] { LT("今回は受賞を逃しました。") },
+						winningTerm_ = R(V(SE.TERM_RANK, 3)), winningTermStr_ = new string[] { LT("条件：読者アンケート3位以内") },
+						winningOKMove_ = R(V(SE.MOVE_MONEY, 100), V(SE.MOVE_EXP, 20)), winningOKStr_ = new string[] { LT("作品が賞を受賞しました。") },
+						winningNGMove_ = none, winningNGStr_ = new string[] { LT("今回は受賞を逃しました。") },
 					};
 				}
 			}

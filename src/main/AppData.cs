@@ -28,7 +28,7 @@ namespace main
 		public Vector human_ = new Vector();
 		public Room[][] room_ = new Room[0][];
 		public Vector subEvent = new Vector();
-		public Vector popUpMessasge = new Vector();
+		public Vector popUpMessage = new Vector();
 		public Vector moveIcon_ = new Vector();
 		public EventWindow workWindow_;
 		public Vector comicList_ = new Vector();
@@ -64,7 +64,7 @@ namespace main
 		public int plagiarismWait_;
 		public int noRequestModeCount_;
 
-		public int[][] ZSrotList = new int[0][];
+		public int[][] ZSortList = new int[0][];
 		private List<int[]> zList_ = new List<int[]>();
 
 		public static AppData GetInstance()
@@ -105,16 +105,16 @@ namespace main
 
 		public ImageSet getFloorSetImg() { return floorSetImg_; }
 
-		public void AddPopup(EventWindow window) { popUpMessasge.AddElement(window); }
+		public void AddPopup(EventWindow window) { popUpMessage.AddElement(window); }
 
-		public void ZSrotListClear() { zList_.Clear(); }
+		public void ZSortListClear() { zList_.Clear(); }
 
 		public void InsertGameObject(int kind, int index, int x, int y) { zList_.Add(new int[] { kind, index, x, y }); }
 
-		public void Zsort() { ZSrotList = zList_.OrderBy(e => e[3]).ToArray(); }
+		public void Zsort() { ZSortList = zList_.OrderBy(e => e[3]).ToArray(); }
 
 		// wallLeft_ faces the cell at column - 1, wallTop_ the cell at row - 1: 1 outer wall, 0 open.
-		public void UpdataWall()
+		public void UpdateWall()
 		{
 			for (int i = 0; i < room_.Length; i++)
 			{
@@ -135,12 +135,12 @@ namespace main
 
 		// The items the shop offers this month: up to four effect numbers of dataList_ that have a price, drawn anew each time.
 		public int[] shopList_ = new int[0];
-		public void UpDataShopList()
+		public void UpdateShopList()
 		{
 			shopList_ = Enumerable.Range(0, EventWindow.ITEM_PRICE.Length).OrderBy(e => Random(1000)).Take(4).OrderBy(e => e).ToArray();
 		}
 
-		public void UpDataRanking()
+		public void UpdateRanking()
 		{
 			for (int i = 0; i < ranking_.Length; i++)
 			{
@@ -222,7 +222,7 @@ namespace main
 
 		public void UpdateHighPlayPoint()
 		{
-			long point = player.netRank_.ColHightScore();
+			long point = player.netRank_.ColHighScore();
 			if (localHighscore_[player.myRoad_] < point) localHighscore_[player.myRoad_] = point;
 		}
 

@@ -175,7 +175,7 @@ namespace objects
 					hospitalHour_ = 0;
 					p.actionState[3] = 1;
 					p.physicalPoint_ = max;
-					ap_.popUpMessasge.AddElement(EventWindow.CreatePopUpMessage(-1, p.headID_, p.bodyID_, BririlinText.LT("退院しました。"), 0, 0));
+					ap_.popUpMessage.AddElement(EventWindow.CreatePopUpMessage(-1, p.headID_, p.bodyID_, BririlinText.LT("退院しました。"), 0, 0));
 				}
 				return;
 			}

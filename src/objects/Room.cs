@@ -18,7 +18,7 @@ namespace objects
 			new int[] { 20, 0, -1, 0 },
 			new int[] { 21, 0, 0, 2, 0, 1, 60, 20, 1, 2, 37, 150, 25, 1, 4, 1, 100, 10, 0 },
 		};
-		// index 0 open, 1 wall (AppData.UpdataWall)
+		// index 0 open, 1 wall (AppData.UpdateWall)
 		public static MySprite[] wallLeftList = { new MySprite(10, 0, -63, 0, 0), new MySprite(10, 0, -63, 126, 126) };
 		public static MySprite[] wallTopList = { new MySprite(11, 126, -63, 0, 0), new MySprite(11, 126, -63, 94, 110) };
 

@@ -26,7 +26,7 @@ namespace resource
 		public int comicSaleNum_;
 		public long comicSaleAllNum_;
 		public int comicSaleRate_;
-		public int comicMaxSaleUpdataFlag_ = 1;
+		public int comicMaxSaleUpdateFlag_ = 1;
 		public Vector rankHistory = new Vector();
 		public int[] serialEventCount_;
 		public int[] serialEventFlag_ = { 1, 1, 1, 1, 1, 1, 1, 1, 1, 1 };
@@ -116,7 +116,7 @@ namespace resource
 				comicState_ = 4;
 			}
 			p.actionState[1] = 1;
-			ap.popUpMessasge.AddElement(EventWindow.CreatePopUpMessage(-1, p.headID_, p.bodyID_, BririlinText.LT("原稿が完成しました。"), 0, 0));
+			ap.popUpMessage.AddElement(EventWindow.CreatePopUpMessage(-1, p.headID_, p.bodyID_, BririlinText.LT("原稿が完成しました。"), 0, 0));
 		}
 
 		public int GetKnowEffect()

@@ -44,7 +44,7 @@ namespace resource
 		public const int TYPE_DETAILS = 35;
 		public const int TYPE_DEAD_LINE = 39;
 		public const int TYPE_MOVE = 40;
-		public const int TYPE_RECIEVE_SERIAL = 41;
+		public const int TYPE_RECEIVE_SERIAL = 41;
 		public const int TYPE_TITLE = 42;
 		public const int TYPE_RANKING = 43;
 		public const int TYPE_GO_OUT_HOME = 44;
@@ -67,7 +67,7 @@ namespace resource
 		public const int TYPE_COMIC_PARAM_INFO = 125;
 		public const int CALL_MENU_PRIZE = 15;
 		public const int CALL_MENU_NETRANK = 16;
-		public const int DISP_WINDOW_WITDH = 224;
+		public const int DISP_WINDOW_WIDTH = 224;
 		public const int DISP_SCROLL_BAR_X = 214;
 		public const int DISP_DLG_BOX_SIZE = 198;
 		public const int GROW_UP_COUNT_MAX = 82;
@@ -157,7 +157,7 @@ namespace resource
 				case TYPE_EVENT: case TYPE_DIALOG: case TYPE_GET_EXP: case TYPE_GET_STATE: case TYPE_TROPHY:
 				case TYPE_NEW_FIND: case TYPE_CONFIDENCE_CHANGE: case TYPE_GENERAL_REPORT: case TYPE_PARAM_UP:
 				case TYPE_PLAY_POINT: case TYPE_EVALUATION: case TYPE_SALE_COMIC: case TYPE_FANLETTER_EVENT:
-				case TYPE_TALK: case TYPE_DELIVERY: case TYPE_RECIEVE_SERIAL: case TYPE_NEXT_SERIAL: case TYPE_AWARD_RACE: ret = ProMessage(); break;
+				case TYPE_TALK: case TYPE_DELIVERY: case TYPE_RECEIVE_SERIAL: case TYPE_NEXT_SERIAL: case TYPE_AWARD_RACE: ret = ProMessage(); break;
 				case TYPE_POPUP: ret = ProPopup(); break;
 				case TYPE_READ_ONE_RESULT: ret = ProReadOneResult(); break;
 				case TYPE_SERIAL_EVENT: ret = ProSerialEvent(); break;
@@ -197,7 +197,7 @@ namespace resource
 				case TYPE_NEW_FIND: case TYPE_CONFIDENCE_CHANGE: case TYPE_GENERAL_REPORT: case TYPE_PARAM_UP:
 				case TYPE_PLAY_POINT: case TYPE_EVALUATION: case TYPE_SALE_COMIC: case TYPE_FANLETTER_EVENT:
 				case TYPE_TALK: case TYPE_POPUP: case TYPE_READ_ONE_RESULT: case TYPE_SERIAL_EVENT:
-				case TYPE_DELIVERY: case TYPE_DEAD_LINE: case TYPE_RECIEVE_SERIAL: case TYPE_KNOW_EVENT: case TYPE_NEXT_SERIAL: case TYPE_AWARD_RACE: DrawMessage(g); break;
+				case TYPE_DELIVERY: case TYPE_DEAD_LINE: case TYPE_RECEIVE_SERIAL: case TYPE_KNOW_EVENT: case TYPE_NEXT_SERIAL: case TYPE_AWARD_RACE: DrawMessage(g); break;
 				case TYPE_MAIN_MENU: DrawMainMenu(g); break;
 				case TYPE_CREATE: DrawCreate(g); break;
 				case TYPE_BRINGING: DrawBringing(g); break;

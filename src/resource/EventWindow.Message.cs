@@ -166,7 +166,7 @@ namespace resource
 				+ "\n" + BririlinText.LT("作品数 <0>", nr.createComicNum_)
 				+ "\n" + BririlinText.LT("受賞 <0>", nr.winningBonus_)
 				+ "\n" + BririlinText.LT("クリア <0>", CanvasEx.CommaSeparate(nr.clearBonus_))
-				+ "\n" + BririlinText.LT("合計 <0>", CanvasEx.CommaSeparate(nr.ColHightScore()));
+				+ "\n" + BririlinText.LT("合計 <0>", CanvasEx.CommaSeparate(nr.ColHighScore()));
 			return Message(TYPE_PLAY_POINT, after, 0, title, s);
 		}
 

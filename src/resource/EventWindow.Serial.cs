@@ -144,10 +144,10 @@ namespace resource
 		}
 
 		// the episode is printed: its reader rank joins the history and its fee is paid once the window queue is empty
-		public static EventWindow CreateRecieveSerial(int after, Publisher pub, Comic comic)
+		public static EventWindow CreateReceiveSerial(int after, Publisher pub, Comic comic)
 		{
 			AppData ap = AppData.GetInstance();
-			EventWindow o = PubWindow(TYPE_RECIEVE_SERIAL, after, pub, null);
+			EventWindow o = PubWindow(TYPE_RECEIVE_SERIAL, after, pub, null);
 			int[] ret = pub.GetPointJudgment(1, pub.ColComicPoint(comic, false), comic);
 			int rank = AppData.Clamp(20 - ret[0] * 4 - AppData.Random(4), 1, 20);
 			comic.rankHistory.AddElement(new int[] { rank, comic.serialNum_ });
@@ -233,8 +233,8 @@ namespace resource
 		public static EventWindow CreateAwardRace(int after, Publisher pub, Comic comic)
 		{
 			bool nominated = comic.nominationFlag_ == 0;
-			int[][] term = nominated ? pub.winnigTerm_ : pub.nominatTerm_;
-			string[] str = nominated ? pub.winnigTermStr_ : pub.nominatTermStr_;
+			int[][] term = nominated ? pub.winningTerm_ : pub.nominatTerm_;
+			string[] str = nominated ? pub.winningTermStr_ : pub.nominatTermStr_;
 			string text = BririlinText.LT(pub.getTrophyFlag_[2] != 1 ? "<0>の漫画賞は受賞済みです。" : nominated ? "<0>の漫画賞の候補です。" : "<0>の漫画賞の候補ではありません。", pub.magazineName);
 			for (int i = 0; pub.getTrophyFlag_[2] == 1 && i < term.Length; i++)
 			{
@@ -256,7 +256,7 @@ namespace resource
 			ap_.LoadData();
 			ap_.player = new Player();
 			ap_.comicList_ = new java.util.Vector();
-			ap_.popUpMessasge = new java.util.Vector();
+			ap_.popUpMessage = new java.util.Vector();
 			ap_.moveIcon_ = new java.util.Vector();
 			ap_.workWindow_ = null;
 			ap_.loadFlag_ = 1;

@@ -25,7 +25,7 @@ namespace resource
 		{
 			if (winExeNum_ == 0)
 			{
-				int cx = DISP_WINDOW_WITDH;
+				int cx = DISP_WINDOW_WIDTH;
 				int cy = 218;
 				AppData.DrawWindow(g, -1, BririlinText.LT("出かける"), cx, cy, 1, null, true, false);
 				AppData.DrawBox(g, 8, TYPE_SELIAL_BALLOON, 218, 136);
@@ -178,7 +178,7 @@ namespace resource
 				}
 				else
 				{
-					int cx = DISP_WINDOW_WITDH;
+					int cx = DISP_WINDOW_WIDTH;
 					int cy = 218;
 					AppData.DrawWindow(g, -1, BririlinText.LT("出かける"), cx, cy, 1, null, true, false);
 					AppData.DrawBox(g, 8, TYPE_SELIAL_BALLOON, 218, 138);
@@ -381,12 +381,12 @@ namespace resource
 							{
 								if (goOutAnimCount_.GetFlag())
 								{
-									GraphicsEx.DrawAnchorString(g, BririlinText.LT("", goOutExePoint_), DISP_WINDOW_WITDH / 2, 152, 2);
+									GraphicsEx.DrawAnchorString(g, BririlinText.LT("", goOutExePoint_), DISP_WINDOW_WIDTH / 2, 152, 2);
 								}
 							}
 							else
 							{
-								GraphicsEx.DrawAnchorString(g, BririlinText.LT("", goOutExeAllMoney_), DISP_WINDOW_WITDH / 2, 152 + goOutAnimPos_[2], 2);
+								GraphicsEx.DrawAnchorString(g, BririlinText.LT("", goOutExeAllMoney_), DISP_WINDOW_WIDTH / 2, 152 + goOutAnimPos_[2], 2);
 							}
 							GraphicsEx.ClearClipEx(g);
 						}

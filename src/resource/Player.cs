@@ -38,7 +38,7 @@ namespace resource
 		public int[] serialEventUp_ = new int[5];
 		public Vector fanLetterStack_ = new Vector();
 		public NetRank netRank_ = new NetRank();
-		public int dreamingRecverId_;
+		public int dreamingRecoverId_;
 		public object[][] dreamingRecoverData_ = {
 			new object[] { 0, "" },
 			new object[] { 5, BririlinText.LT("よく眠れた") },
@@ -48,7 +48,7 @@ namespace resource
 		public int[][] watchItemAllTime;
 		public int[] skillState = { 50, 5, 5, 5, 5, 5 };
 		private int[] equip_ = new int[6];
-		public int maxSaleUpdataAnimCount_;
+		public int maxSaleUpdateAnimCount_;
 		public bool forwardClockFlag = true;
 		public bool forwardMinuteFlag_;
 		public bool forwardHourFlag_;
@@ -230,12 +230,12 @@ namespace resource
 		public void CalcDreamingRecover()
 		{
 			Human h = AppData.GetInstance().GetPlayerHuman();
-			dreamingRecverId_ = (h.animState_ == 12 || h.GetSleepDown()) ? 1 + AppData.Random(dreamingRecoverData_.Length - 1) : 0;
+			dreamingRecoverId_ = (h.animState_ == 12 || h.GetSleepDown()) ? 1 + AppData.Random(dreamingRecoverData_.Length - 1) : 0;
 		}
 
 		public void ResetDreamingRecover()
 		{
-			dreamingRecverId_ = 0;
+			dreamingRecoverId_ = 0;
 		}
 
 		public void PublishFanLetter(int type, Comic comic, Publisher pub)

@@ -35,8 +35,8 @@ namespace script
 		public int nominatFlag_ = 1;
 		public int[][] nominatTerm_, nominatOKMove_, nominatNGMove_;
 		public string[] nominatTermStr_, nominatOKStr_, nominatNGStr_;
-		public int[][] winnigTerm_, winnigOKMove_, winnigNGMove_;
-		public string[] winnigTermStr_, winnigOKStr_, winnigNGStr_;
+		public int[][] winningTerm_, winningOKMove_, winningNGMove_;
+		public string[] winningTermStr_, winningOKStr_, winningNGStr_;
 
 		public string GetName()
 		{

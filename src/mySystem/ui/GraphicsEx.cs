@@ -11,7 +11,7 @@ namespace mySystem.ui
 	public class GraphicsEx
 	{
 		public const int ANCHOR_WIDTH_CENTER = 0x100;
-		public const int DEFUALT_FONT_SIZE = 12;
+		public const int DEFAULT_FONT_SIZE = 12;
 		public static readonly int DEFAULT_COLOR_BLACK = Graphics.GetColorOfRGB(0, 0, 0);
 		public static readonly int DEFAULT_COLOR_WHITE = Graphics.GetColorOfRGB(255, 255, 255);
 		public static readonly int DEFAULT_COLOR_GRAY = Graphics.GetColorOfRGB(128, 128, 128);
