@@ -690,7 +690,7 @@ namespace form {
 								rousingRate = 0;
 							}
 							int[] ret = publisher.GetPointJudgment (rousingRate, publisher.ColComicPoint(comic, false), comic);
-							if (AppData.DEBUG_INFO && AppData.GetDebugFlag (PINCH_SCALE_PADDING)) {
+							if (AppData.DEBUG_INFO && AppData.GetDebugFlag (40)) {
 								CanvasEx.ShowDialog (string.Empty, AppData.debugComicStr_);
 								AppData.debugComicStr_ = string.Empty;
 							}

@@ -438,9 +438,9 @@ namespace form
 
                         Human playerHum = ap_.GetPlayerHuman();
                         if (selectDesk_.deskRegistNum_ == int.MaxValue && !playerHum.GetSleepDown() && !ap_.player.CheckSleepTime()) {
-                            GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(170), selectDesk_.pos_.x + dSt.x + PINCH_SCALE_PADDING, selectDesk_.pos_.y
+                            GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(170), selectDesk_.pos_.x + dSt.x + 40, selectDesk_.pos_.y
                                     + dSt.y + 70 - 30);
-                            AddTouchListExScale(4, selectDesk_.pos_.x + dSt.x - originX + PINCH_SCALE_PADDING, 
+                            AddTouchListExScale(4, selectDesk_.pos_.x + dSt.x - originX + 40, 
                                     selectDesk_.pos_.y + dSt.y + 70 - 30 + originY, 32, 32, 65564, null);
                         }
                     }
@@ -481,7 +481,7 @@ namespace form
                                 + arrowMoveCount2_ / 20);
                     } 
                     else {
-                        GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(178), obj.pos_.x + 52, obj.pos_.y - TOP_INFOBAR_SIZE
+                        GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(178), obj.pos_.x + 52, obj.pos_.y - 24
                                 + arrowMoveCount2_ / 20);
                     }
                 }
@@ -494,7 +494,7 @@ namespace form
                         if (ap_.subEvent.Size() > 0) {
                             ew = (EventWindow) ap_.subEvent.FirstElement();
                         }
-                        if (!(ew != null && ew.GetWindowType() == 13)) {
+                        if (!(ew != null && ew.GetWindowType() == EventWindow.TYPE_TALK)) {
                             // 机のみ別の調整(現状横幅調整しか行っていない
                             if (obj.angle_ == 1) {
                                 GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(177), obj.pos_.x + 22, obj.pos_.y - 32);
@@ -577,7 +577,7 @@ namespace form
                         int wy = human.pos_.y / 4096 - 20 - 10;
                         ObjectData objData = ap_.objData_[obj.defType][obj.objType_];
                         if (objData.LvUpScr_.Length < objData.Lv + 1 && obj.objType_ != 0) {
-                            GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(14), wx + PINCH_SCALE_PADDING - 10 + 5 + 2 - 1 - 2 + 1, wy + 2 - 4 + 2 - 1
+                            GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(14), wx + 40 - 10 + 5 + 2 - 1 - 2 + 1, wy + 2 - 4 + 2 - 1
                                     + 2 - 1 + 1 + 1, 133, 162, 20, 8);
                         }
                         else {
@@ -614,7 +614,7 @@ namespace form
                             sy = 59;
                             sx = 162;
                         }
-                        GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(14), hpos.x / 4096 - 8, hpos.y / 4096 + PINCH_SCALE_PADDING - 3
+                        GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(14), hpos.x / 4096 - 8, hpos.y / 4096 + 40 - 3
                                 + 2, sy, sx, 49, 16);
                     }
                 }

@@ -75,7 +75,7 @@ namespace form
 				for (int i = 0; i < ap_.subEvent.Size(); i++)
 				{
 					resource.EventWindow eventWindow = (resource.EventWindow)ap_.subEvent.ElementAt(i);
-					if (eventWindow.GetWindowType() == 4)
+					if (eventWindow.GetWindowType() == resource.EventWindow.TYPE_MAIN_MENU)
 					{
 						return;
 					}
@@ -115,7 +115,7 @@ namespace form
 				{
 					topEvent = (resource.EventWindow)ap_.subEvent.FirstElement();
 				}
-				if (comic.rankHistory.Size() == 1 && topEvent != null && (topEvent.GetWindowType() == 41 || topEvent.GetWindowType() == 25))
+				if (comic.rankHistory.Size() == 1 && topEvent != null && (topEvent.GetWindowType() == resource.EventWindow.TYPE_RECEIVE_SERIAL || topEvent.GetWindowType() == resource.EventWindow.TYPE_SALE_COMIC))
 				{
 					GraphicsEx.DrawAnchorString(g, LT("--/20位"), 88, 238, 4);
 				}

@@ -46,7 +46,7 @@ namespace form
                         for (int i = 0; i < ap_.subEvent.Size(); i++)
                         {
                             EventWindow eventWindow = (EventWindow)ap_.subEvent.ElementAt(i);
-                            if (eventWindow.GetWindowType() == 11)
+                            if (eventWindow.GetWindowType() == EventWindow.TYPE_DEBUG)
                             {
                                 num++;
                             }

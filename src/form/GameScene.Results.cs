@@ -241,7 +241,7 @@ namespace form
 					}
 					int[] rate = pub.GetPointJudgment(originalFlag,pub.ColComicPoint(com,false),com);
 
-					if(main.AppData.DEBUG_INFO == true && main.AppData.GetDebugFlag(PINCH_SCALE_PADDING) == true){
+					if(main.AppData.DEBUG_INFO == true && main.AppData.GetDebugFlag(40) == true){
 						mySystem.ui.CanvasEx.ShowDialog("",main.AppData.debugComicStr_);
 						main.AppData.debugComicStr_ = string.Empty;
 					}

@@ -207,7 +207,7 @@ namespace objects
 			}
 			p.actionState[3] = 0;
 			ap_.subEvent.AddElement(EventWindow.CreateDialogWindow(-1, BririlinText.LT("体力がなくなり\n入院しました"), 0));
-			if (ap_.CheckExeEvent(EventWindow.TYPE_RANKING)) ap_.ExeFixedEvent(EventWindow.TYPE_RANKING);
+			if (ap_.CheckExeEvent(43)) ap_.ExeFixedEvent(43);
 		}
 
 		private void Leave()

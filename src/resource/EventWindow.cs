@@ -28,25 +28,25 @@ namespace resource
 				int cx = DISP_WINDOW_WIDTH;
 				int cy = 218;
 				AppData.DrawWindow(g, -1, BririlinText.LT("出かける"), cx, cy, 1, null, true, false);
-				AppData.DrawBox(g, 8, TYPE_SELIAL_BALLOON, 218, 136);
+				AppData.DrawBox(g, 8, 45, 218, 136);
 				g.SetColor(GraphicsEx.DEFAULT_COLOR_GRAY);
-				GraphicsEx.DrawRectEx(g, 9, 23, 107, CALL_MENU_NETRANK);
+				GraphicsEx.DrawRectEx(g, 9, 23, 107, 16);
 				g.SetColor(Graphics.GetColorOfRGB(182, 255, 182));
-				GraphicsEx.FillRectEx(g, 10, 24, TYPE_EVALUATION, CALL_MENU_PRIZE);
-				GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(2), 19, 22, 194, 163, TYPE_REQUEST, CALL_MENU_NETRANK);
-				AppData.DrawNumImage(g, ap_.commonImg.GetImg(1), "" + (ap_.player.physicalPoint_ / 10), 100, TYPE_DEBUG_HUMAN_ANIME, 1, GROW_UP_COUNT_MAX, 8, 12, 0, 4);
+				GraphicsEx.FillRectEx(g, 10, 24, 106, 15);
+				GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(2), 19, 22, 194, 163, 30, 16);
+				AppData.DrawNumImage(g, ap_.commonImg.GetImg(1), "" + (ap_.player.physicalPoint_ / 10), 100, 26, 1, 82, 8, 12, 0, 4);
 				g.SetColor(GraphicsEx.DEFAULT_COLOR_GRAY);
-				GraphicsEx.DrawRectEx(g, 117, 23, 107, CALL_MENU_NETRANK);
+				GraphicsEx.DrawRectEx(g, 117, 23, 107, 16);
 				g.SetColor(Graphics.GetColorOfRGB(182, 255, 182));
-				GraphicsEx.FillRectEx(g, 118, 24, TYPE_EVALUATION, CALL_MENU_PRIZE);
-				GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(2), 127, 22, 194, 179, TYPE_REQUEST, CALL_MENU_NETRANK);
-				AppData.DrawNumImage(g, ap_.commonImg.GetImg(1), "" + ap_.player.stateList[8], 215, TYPE_DEBUG_HUMAN_ANIME, 1, GROW_UP_COUNT_MAX, 8, 12, 0, 4);
-				bool flag = ap_.player.stateList[8] >= ap_.player.stateList[19];
-				if (flag)
+				GraphicsEx.FillRectEx(g, 118, 24, 106, 15);
+				GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(2), 127, 22, 194, 179, 30, 16);
+				AppData.DrawNumImage(g, ap_.commonImg.GetImg(1), "" + ap_.player.stateList[8], 215, 26, 1, 82, 8, 12, 0, 4);
+				bool knowledgeFull = ap_.player.stateList[8] >= ap_.player.stateList[19];
+				if (knowledgeFull)
 				{
 					GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(174), 177, 24);
 				}
-				DrawVerticalScroll(g, DISP_SCROLL_BAR_X, TYPE_SELIAL_BALLOON, 3, 137, 3 << 16, goOutList_.Size(), 3);
+				DrawVerticalScroll(g, DISP_SCROLL_BAR_X, 45, 3, 137, 3 << 16, goOutList_.Size(), 3);
 				int[] backUpPos = GraphicsEx.GetOffSetPos();
 				int cnt = 0;
 				GoOutData dataFocus = null;
@@ -63,17 +63,17 @@ namespace resource
 						}
 						bool costFlag = god.cost_ <= ap_.player.haveMoney;
 						int focusNum = (scrollFocus_ + cnt == winFocus_[0]) ? 1 : 0;
-						GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(131), 18, TYPE_FIND_ASSI + (cnt * TYPE_MOVE), 0, focusNum * TYPE_MOVE, 180, TYPE_MOVE);
+						GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(131), 18, 48 + (cnt * 40), 0, focusNum * 40, 180, 40);
 						if (ap_.goOutFirstFlag_[god.ID] == 1)
 						{
 							g.SetColor(GraphicsEx.DEFAULT_COLOR_BLACK);
-							GraphicsEx.DrawAnchorString(g, "" + god.playNum, TYPE_DEAD_LINE, TYPE_GENERAL_REPORT + (cnt * 40), 4);
+							GraphicsEx.DrawAnchorString(g, "" + god.playNum, 39, 64 + (cnt * 40), 4);
 							g.SetColor(24, 97, 149);
-							GraphicsEx.DrawStringEx(g, BririlinText.LT("回"), TYPE_MOVE, TYPE_GENERAL_REPORT + (cnt * 40), 1);
+							GraphicsEx.DrawStringEx(g, BririlinText.LT("回"), 40, 64 + (cnt * 40), 1);
 						}
 						else
 						{
-							GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(TYPE_MOVE), 19, TYPE_KNOW_EVENT + (cnt * TYPE_MOVE));
+							GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(40), 19, 50 + (cnt * 40));
 						}
 						if (costFlag)
 						{
@@ -83,12 +83,12 @@ namespace resource
 						{
 							g.SetColor(GraphicsEx.DEFAULT_COLOR_RED);
 						}
-						int nameX = Language.English() ? TYPE_PROBLEM_TRANS : TYPE_BRINGING;
-						GraphicsEx.DrawStringEx(g, god.name_, nameX, TYPE_GENERAL_REPORT + (cnt * 40), 1);
+						int nameX = Language.English() ? 68 : 54;
+						GraphicsEx.DrawStringEx(g, god.name_, nameX, 64 + (cnt * 40), 1);
 						if (god.cost_ <= 0)
 						{
 							g.SetColor(GraphicsEx.DEFAULT_COLOR_BLUE);
-							GraphicsEx.DrawStringEx(g, BririlinText.LT("無料"), 168, GROW_UP_COUNT_MAX + (cnt * 40), 1);
+							GraphicsEx.DrawStringEx(g, BririlinText.LT("無料"), 168, 82 + (cnt * 40), 1);
 						}
 						else
 						{
@@ -100,7 +100,7 @@ namespace resource
 							{
 								g.SetColor(GraphicsEx.DEFAULT_COLOR_RED);
 							}
-							GraphicsEx.DrawAnchorString(g, CanvasEx.CommaSeparate(god.cost_), 166, GROW_UP_COUNT_MAX + (cnt * 40), 4);
+							GraphicsEx.DrawAnchorString(g, CanvasEx.CommaSeparate(god.cost_), 166, 82 + (cnt * 40), 4);
 							if (costFlag)
 							{
 								g.SetColor(24, 97, 149);
@@ -109,11 +109,11 @@ namespace resource
 							{
 								g.SetColor(GraphicsEx.DEFAULT_COLOR_RED);
 							}
-							GraphicsEx.DrawStringEx(g, BririlinText.LT("万円"), 168, GROW_UP_COUNT_MAX + (cnt * 40), 1);
+							GraphicsEx.DrawStringEx(g, BririlinText.LT("万円"), 168, 82 + (cnt * 40), 1);
 						}
 						g.SetColor(GraphicsEx.DEFAULT_COLOR_BLACK);
-						GraphicsEx.DrawAnchorString(g, BririlinText.LT("<0>時間", god.costTime_), 190, TYPE_GENERAL_REPORT + (cnt * 40), 4);
-						AddTouchListEx(11, 18, TYPE_FIND_ASSI + (cnt * TYPE_MOVE), 180, TYPE_MOVE, 3 << 16 | i, TouchOption.Create(CALL_MENU_NETRANK).Margin(0, 0, 0, 0));
+						GraphicsEx.DrawAnchorString(g, BririlinText.LT("<0>時間", god.costTime_), 190, 64 + (cnt * 40), 4);
+						AddTouchListEx(11, 18, 48 + (cnt * 40), 180, 40, 3 << 16 | i, TouchOption.Create(16).Margin(0, 0, 0, 0));
 						GraphicsEx.AddOffSet(-10, -1);
 						cnt++;
 					}
@@ -124,7 +124,7 @@ namespace resource
 				GraphicsEx.FillRectEx(g, 10, 183, 215, 23);
 				g.SetColor(GraphicsEx.DEFAULT_COLOR_BLACK);
 
-				bool flag2 = false;
+				bool hasParking = false;
 				java.util.Vector vr = ap_.GetRoomAllObj();
 				for (int i = 0; i < vr.Size(); i++)
 				{
@@ -133,7 +133,7 @@ namespace resource
 					{
 						if (ap_.objData_[ro.defType][ro.objType_].name.Equals("駐車場") || ap_.objData_[ro.defType][ro.objType_].name.Equals(BririlinText.LT("駐車場")))
 						{
-							flag2 = true;
+							hasParking = true;
 						}
 					}
 				}
@@ -144,7 +144,7 @@ namespace resource
 					str = BririlinText.LT("体力が足りません");
 					GraphicsEx.DrawAnchorString(g, str, 118, 201, 2);
 				}
-				else if (flag)
+				else if (knowledgeFull)
 				{
 					g.SetColor(GraphicsEx.DEFAULT_COLOR_RED);
 					str = BririlinText.LT("知識が最大です");
@@ -153,16 +153,16 @@ namespace resource
 				else if (dataFocus != null)
 				{
 					int costTemp = dataFocus.costTime_;
-					if (flag2)
+					if (hasParking)
 					{
 						costTemp /= 2;
 					}
 					int ti = (ap_.player.stateList[5] + costTemp) % 24;
 					str = BririlinText.LT("<0>:00に帰宅して､体力が<1>減ります。", ti + "\t" + costTemp);
-					GraphicsEx.DrawStringEx(g, str, CALL_MENU_NETRANK, 201, 1);
+					GraphicsEx.DrawStringEx(g, str, 16, 201, 1);
 				}
-				GraphicsEx.SetClipEx(g, DISP_DLG_BOX_SIZE, 180, TYPE_GROW_ASSI, TYPE_PLAN);
-				Human.DrawHuman(g, 3, 0, ap_.player.headID_, ap_.player.bodyID_, DISP_DLG_BOX_SIZE, 204);
+				GraphicsEx.SetClipEx(g, 198, 180, 28, 24);
+				Human.DrawHuman(g, 3, 0, ap_.player.headID_, ap_.player.bodyID_, 198, 204);
 				g.ClearClip();
 				if (dialog_ != null)
 				{
@@ -181,58 +181,58 @@ namespace resource
 					int cx = DISP_WINDOW_WIDTH;
 					int cy = 218;
 					AppData.DrawWindow(g, -1, BririlinText.LT("出かける"), cx, cy, 1, null, true, false);
-					AppData.DrawBox(g, 8, TYPE_SELIAL_BALLOON, 218, 138);
+					AppData.DrawBox(g, 8, 45, 218, 138);
 					g.SetColor(GraphicsEx.DEFAULT_COLOR_BLACK);
-					GraphicsEx.DrawAnchorString(g, BririlinText.LT("<0>:00時までおでかけ", (goOutTime_ + ap_.player.stateList[5]) % 24), 119, TYPE_REQUEST, 2);
-					GraphicsEx.AddOffSet(7, CALL_MENU_PRIZE);
+					GraphicsEx.DrawAnchorString(g, BririlinText.LT("<0>:00時までおでかけ", (goOutTime_ + ap_.player.stateList[5]) % 24), 119, 30, 2);
+					GraphicsEx.AddOffSet(7, 15);
 					g.SetColor(96, 169, 148);
-					GraphicsEx.DrawRectEx(g, 24, TYPE_TROPHY, TYPE_CONFIDENCE_CHANGE, TYPE_AUTO_DENIAL);
+					GraphicsEx.DrawRectEx(g, 24, 29, 65, 62);
 					GoOutData god = (GoOutData)goOutList_.ElementAt(winFocus_[0]);
-					int num = 19;
+					int background = 19;
 					if (god.background_ == 1)
 					{
-						num = TYPE_DEAD_LINE;
+						background = 39;
 					}
-					GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(num), 25, TYPE_REQUEST);
-					GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(2), 20, TYPE_TITLE, 194, 163, TYPE_TROPHY, CALL_MENU_NETRANK);
-					AppData.DrawNumImage(g, ap_.commonImg.GetImg(1), "" + (ap_.player.physicalPoint_ / 10), 89, TYPE_GO_OUT_HOME, 1, GROW_UP_COUNT_MAX, 8, 12, 0, 4);
-					GraphicsEx.SetClipEx(g, 24, TYPE_TROPHY, TYPE_CONFIDENCE_CHANGE, TYPE_AUTO_DENIAL);
+					GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(background), 25, 30);
+					GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(2), 20, 42, 194, 163, 29, 16);
+					AppData.DrawNumImage(g, ap_.commonImg.GetImg(1), "" + (ap_.player.physicalPoint_ / 10), 89, 44, 1, 82, 8, 12, 0, 4);
+					GraphicsEx.SetClipEx(g, 24, 29, 65, 62);
 					if (winExeNum_ == 1)
 					{
-						Human.DrawHuman(g, 1, ap_.player.headID_, ap_.player.bodyID_, TYPE_BIG_EVENT, 78);
+						Human.DrawHuman(g, 1, ap_.player.headID_, ap_.player.bodyID_, 57, 78);
 					}
 					else
 					{
-						Human.DrawHuman(g, 1, 0, ap_.player.headID_, ap_.player.bodyID_, TYPE_BIG_EVENT, 78);
+						Human.DrawHuman(g, 1, 0, ap_.player.headID_, ap_.player.bodyID_, 57, 78);
 					}
 					if (winExeNum_ == 2 && goOutAnimStep_ == 0 && goOutAnimCount_.GetFlag())
 					{
-						DrawMark(g, TYPE_USE_ITEM, TYPE_KNOW_EVENT, 3);
+						DrawMark(g, 60, 50, 3);
 					}
 					GraphicsEx.ClearClipEx(g);
 					g.SetColor(GraphicsEx.DEFAULT_COLOR_BLACK);
 					// 行き先
-					GraphicsEx.DrawAnchorString(g, god.name_, 94, TYPE_FANLETTER_EVENT, 102, 0, GraphicsEx.ANCHOR_WIDTH_CENTER);
+					GraphicsEx.DrawAnchorString(g, god.name_, 94, 56, 102, 0, GraphicsEx.ANCHOR_WIDTH_CENTER);
 					// 移動枠
-					GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(7), 113, TYPE_CONFIDENCE_CHANGE, 120, 166, TYPE_PROBLEM_TRANS, 10);
-					int num2 = goOutNowMinute_ * 100 / goOutAllMinute_;
-					num2 = TYPE_GENERAL_REPORT * num2 / 100;
-					if (num2 < 0)
+					GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(7), 113, 65, 120, 166, 68, 10);
+					int gaugeWidth = goOutNowMinute_ * 100 / goOutAllMinute_;
+					gaugeWidth = 64 * gaugeWidth / 100;
+					if (gaugeWidth < 0)
 					{
-						num2 = 0;
+						gaugeWidth = 0;
 					}
 					if (goOutTime_ <= 0)
 					{
-						num2 = 0;
+						gaugeWidth = 0;
 					}
 					// ゲージ
-					GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(7), 115, TYPE_FIRST_STAGE_THEME, 122, 176, num2, 6);
+					GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(7), 115, 67, 122, 176, gaugeWidth, 6);
 					if (goOutTime_ != 0)
 					{
 						g.SetColor(GraphicsEx.DEFAULT_COLOR_BLACK);
 						GraphicsEx.DrawAnchorString(g, BririlinText.LT("", goOutTime_), 158, 88, 4);
 					}
-					GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(7), 21, 98, 1, TYPE_DELIVERY, 182, TYPE_SELIAL_BALLOON);
+					GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(7), 21, 98, 1, 120, 182, 45);
 					if (winExeNum_ == 2 || winExeNum_ == 3)
 					{
 						string str = string.Empty;
@@ -295,18 +295,18 @@ namespace resource
 					{
 						if (goOutExeType_ != 0)
 						{
-							int num3 = 0;
+							int shownPoint = 0;
 							if (goOutExeType_ == 1)
 							{
-								num3 = ap_.player.physicalPoint_ / 10;
+								shownPoint = ap_.player.physicalPoint_ / 10;
 								// 効果 = 体力
-								GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(2), 71, 138, 194, 163, TYPE_REQUEST, CALL_MENU_NETRANK);
+								GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(2), 71, 138, 194, 163, 30, 16);
 							}
 							if (goOutExeType_ == 2)
 							{
-								num3 = ap_.player.stateList[8];
+								shownPoint = ap_.player.stateList[8];
 								// 効果 = 知識
-								GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(2), 71, 138, 194, 179, TYPE_REQUEST, CALL_MENU_NETRANK);
+								GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(2), 71, 138, 194, 179, 30, 16);
 							}
 							if (goOutExeType_ == 3 || goOutExeType_ == 4)
 							{
@@ -319,64 +319,64 @@ namespace resource
 								{
 									cm = ap_.comStage_[goOutExeTypeId_];
 								}
-								num3 = 100;
-								GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(TYPE_DETAILS), 24, 138, 120, 0, 24, 24);
-								GraphicsEx.DrawStringEx(g, cm.name, TYPE_KNOW_EVENT, 154, 1);
-								float num4 = 0f;
-								int num5 = cm.Lv;
+								shownPoint = 100;
+								GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(35), 24, 138, 120, 0, 24, 24);
+								GraphicsEx.DrawStringEx(g, cm.name, 50, 154, 1);
+								float levelRatio = 0f;
+								int level = cm.Lv;
 								if (goOutAnimStep_ < 3)
 								{
-									num4 = cm.createNum / (float)ComicData.LvUpTable[cm.Lv];
+									levelRatio = cm.createNum / (float)ComicData.LvUpTable[cm.Lv];
 								}
 								else if (goOutAnimStep_ == 3)
 								{
-									int num6 = AppData.Clamp(goOutAnimCount_.GetPassCount(), 0, goOutExePoint_);
-									int num7 = goOutExeDispOldPoint_ + num6;
+									int addedPoint = AppData.Clamp(goOutAnimCount_.GetPassCount(), 0, goOutExePoint_);
+									int createNum = goOutExeDispOldPoint_ + addedPoint;
 									if (cm.createNum == 0)
 									{
-										num5--;
+										level--;
 									}
-									num4 = num7 / (float)ComicData.LvUpTable[num5];
-									if (num7 >= ComicData.LvUpTable[num5])
+									levelRatio = createNum / (float)ComicData.LvUpTable[level];
+									if (createNum >= ComicData.LvUpTable[level])
 									{
-										num5++;
+										level++;
 									}
 								}
-								int num8 = (int)(AppData.Clamp(num4, 0f, 1f) * 63f);
+								int barWidth = (int)(AppData.Clamp(levelRatio, 0f, 1f) * 63f);
 								DrawMark(g, 144, 141, 0);
-								AppData.DrawNumImage(g, ap_.commonImg.GetImg(1), "" + num5, 167, 139, 1, TYPE_COMIC_PARAM_INFO, 10, 12, 0, 4);
+								AppData.DrawNumImage(g, ap_.commonImg.GetImg(1), "" + level, 167, 139, 1, 125, 10, 12, 0, 4);
 								g.SetColor(Graphics.GetColorOfRGB(89, 89, 89));
-								GraphicsEx.DrawRectEx(g, 102, 153, TYPE_GENERAL_REPORT, 6);
-								g.SetColor(255, 214, TYPE_GENERAL_REPORT);
-								GraphicsEx.FillRectEx(g, 103, 154, num8, 5);
+								GraphicsEx.DrawRectEx(g, 102, 153, 64, 6);
+								g.SetColor(255, 214, 64);
+								GraphicsEx.FillRectEx(g, 103, 154, barWidth, 5);
 							}
-							GraphicsEx.SetClipEx(g, 108, 138, TYPE_TROPHY, CALL_MENU_PRIZE);
+							GraphicsEx.SetClipEx(g, 108, 138, 29, 15);
 							if (winExeNum_ == 2 && goOutAnimStep_ == 2)
 							{
 								if (goOutAnimCount_.GetFlag())
 								{
 									if (0 < goOutExePoint_)
 									{
-										int len = AppData.DrawNumImage(g, ap_.commonImg.GetImg(1), "" + goOutExePoint_, 139, 140, 1, GROW_UP_COUNT_MAX, 8, 12, 0, 4);
+										int len = AppData.DrawNumImage(g, ap_.commonImg.GetImg(1), "" + goOutExePoint_, 139, 140, 1, 82, 8, 12, 0, 4);
 										GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(1), 139 - len - 8 - 3, 142, 82, 82, 8, 8);
 									}
 									else
 									{
-										int len = AppData.DrawNumImage(g, ap_.commonImg.GetImg(1), "" + goOutExePoint_, 139, 140, 1, TYPE_AWARD_RACE, 8, 12, 0, 4);
-										GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(1), 139 - len - 8 + 3 + 1 + 1 + 2, 142, 82, TYPE_GO_OUT_HOME_DEBUG, 8, 8);
+										int len = AppData.DrawNumImage(g, ap_.commonImg.GetImg(1), "" + goOutExePoint_, 139, 140, 1, 94, 8, 12, 0, 4);
+										GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(1), 139 - len - 8 + 3 + 1 + 1 + 2, 142, 82, 90, 8, 8);
 									}
 								}
 							}
 							else if (goOutExeType_ != 3 && goOutExeType_ != 4)
 							{
-								AppData.DrawNumImage(g, ap_.commonImg.GetImg(1), "" + num3, 139, 139 + goOutAnimPos_[2] + 1, 1, GROW_UP_COUNT_MAX, 8, 12, 0, 4);
+								AppData.DrawNumImage(g, ap_.commonImg.GetImg(1), "" + shownPoint, 139, 139 + goOutAnimPos_[2] + 1, 1, 82, 8, 12, 0, 4);
 							}
 							GraphicsEx.ClearClipEx(g);
 						}
 						else
 						{
 							g.SetColor(GraphicsEx.DEFAULT_COLOR_BLACK);
-							GraphicsEx.SetClipEx(g, 22, 138, 160, CALL_MENU_PRIZE);
+							GraphicsEx.SetClipEx(g, 22, 138, 160, 15);
 							if (winExeNum_ == 2 && goOutAnimStep_ == 2)
 							{
 								if (goOutAnimCount_.GetFlag())
@@ -401,8 +401,8 @@ namespace resource
 					}
 					else if (goOutTime_ > 0)
 					{
-						int num10 = (winExeNum_ == 2 || winExeNum_ == 3) ? GraphicsEx.DEFAULT_COLOR_GRAY : GraphicsEx.DEFAULT_COLOR_BLACK;
-						DrawWindowBottom(g, cx, cy - 14, BririlinText.LT("帰宅する"), true, -1, num10, -1);
+						int buttonColor = (winExeNum_ == 2 || winExeNum_ == 3) ? GraphicsEx.DEFAULT_COLOR_GRAY : GraphicsEx.DEFAULT_COLOR_BLACK;
+						DrawWindowBottom(g, cx, cy - 14, BririlinText.LT("帰宅する"), true, -1, buttonColor, -1);
 					}
 				}
 			}
@@ -447,15 +447,15 @@ namespace resource
 				{
 					Human hr = (Human)growUpAssi_.ElementAt(winFocus_[0]);
 					AssistantData ad = ap_.assiData_[hr.assistantID_];
-					bool flag = false;
+					bool canGrow = false;
 					for (int i = 0; i < ad.param_.Length; i++)
 					{
 						if (ad.maxParam[i] != ad.param_[i])
 						{
-							flag = true;
+							canGrow = true;
 						}
 					}
-					if (flag)
+					if (canGrow)
 					{
 						refreshBackImgFlag_ = true;
 						ap_.subEvent.InsertElementAt(CreateGrowUpWindow(-1, null, hr.assistantID_, false), 0); growUpAssiFlag_ = 0; ap_.AddPopup(CreatePopUpMessage(-1, ap_.player.headID_, ap_.player.bodyID_, BririlinText.LT("<0>さんの給料がアップ\nしました。", ad.name), 0, 1)); return true;
@@ -506,24 +506,24 @@ namespace resource
 						ap_.GetDataList(useItemObj_.item_.effectNum_);
 						if (ap_.growUpParam_ != null)
 						{
-							bool flag = false;
-							int[] iArray = new int[6];
+							bool raised = false;
+							int[] paramUp = new int[6];
 							for (int i = 0; i < ap_.growUpParam_.Length; i++)
 							{
 								if (ap_.growUpParam_[i] != null)
 								{
-									int[] iArray2 = ap_.growUpParam_[i];
-									iArray[iArray2[0]] = iArray2[1];
-									ap_.player.skillState[iArray2[0]] += iArray2[1];
-									if (iArray[iArray2[0]] != 0)
+									int[] growUp = ap_.growUpParam_[i];
+									paramUp[growUp[0]] = growUp[1];
+									ap_.player.skillState[growUp[0]] += growUp[1];
+									if (paramUp[growUp[0]] != 0)
 									{
-										flag = true;
+										raised = true;
 									}
 								}
 							}
-							if (flag)
+							if (raised)
 							{
-								ap_.subEvent.AddElement(CreateParamUp(-1, iArray, BririlinText.LT("能力アップ"), BririlinText.LT("能力がアップしました"), true, null, -1, -1, false));
+								ap_.subEvent.AddElement(CreateParamUp(-1, paramUp, BririlinText.LT("能力アップ"), BririlinText.LT("能力がアップしました"), true, null, -1, -1, false));
 							}
 						}
 						useItemObj_.item_ = null;
@@ -535,9 +535,9 @@ namespace resource
 						{
 							ap_.player.actionState[3] = 0;
 							ap_.subEvent.AddElement(CreateDialogWindow(-1, BririlinText.LT("体力がなくなり\n入院しました"), 0));
-							if (ap_.CheckExeEvent(TYPE_RANKING))
+							if (ap_.CheckExeEvent(43))
 							{
-								ap_.ExeFixedEvent(TYPE_RANKING);
+								ap_.ExeFixedEvent(43);
 							}
 						}
 						return true;
