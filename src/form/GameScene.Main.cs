@@ -35,25 +35,25 @@ namespace form
                 {
                     // Window type 11 counts as the debug window. A new one goes in only when none
                     // is queued, so holding the key cannot stack duplicates.
-                    bool flag = false;
+                    bool noDebugWindow = false;
                     if (ap_.subEvent.Size() == 0)
                     {
-                        flag = true;
+                        noDebugWindow = true;
                     }
                     else
                     {
-                        int num = 0;
+                        int debugWindows = 0;
                         for (int i = 0; i < ap_.subEvent.Size(); i++)
                         {
                             EventWindow eventWindow = (EventWindow)ap_.subEvent.ElementAt(i);
                             if (eventWindow.GetWindowType() == EventWindow.TYPE_DEBUG)
                             {
-                                num++;
+                                debugWindows++;
                             }
                         }
-                        flag = (num == 0);
+                        noDebugWindow = (debugWindows == 0);
                     }
-                    if (flag)
+                    if (noDebugWindow)
                     {
                         // It goes in at index 0, so it runs ahead of every window already queued.
                         ap_.subEvent.InsertElementAt(EventWindow.CreateDebugWindow(-1), 0);
@@ -64,17 +64,17 @@ namespace form
                 // frame returns early, so money, input, time and statistics all stay frozen.
                 if (0 < ap_.subEvent.Size())
                 {
-                    EventWindow eventWindow2 = (EventWindow)ap_.subEvent.ElementAt(0);
-                    if (eventWindow2.Process())
+                    EventWindow eventWindow = (EventWindow)ap_.subEvent.ElementAt(0);
+                    if (eventWindow.Process())
                     {
-                        if (eventWindow2.problemNewWait_ != null)
+                        if (eventWindow.problemNewWait_ != null)
                         {
-                            for (int j = 0; j < eventWindow2.problemNewWait_.Length; j++)
+                            for (int j = 0; j < eventWindow.problemNewWait_.Length; j++)
                             {
                                 // Every slot with a positive wait value marks the matching
                                 // problemFirstFlag_ slot. The two arrays share indices, and
                                 // problemFirstFlag_ must be at least as long.
-                                if (0 < eventWindow2.problemNewWait_[j])
+                                if (0 < eventWindow.problemNewWait_[j])
                                 {
                                     ap_.problemFirstFlag_[j] = 1;
                                 }
@@ -82,12 +82,12 @@ namespace form
                         }
                         // -1 means the window leaves proState_ alone. Any other value switches the
                         // scene state when the window closes.
-                        if (eventWindow2.afterExeNum != -1)
+                        if (eventWindow.afterExeNum != -1)
                         {
-                            proState_ = eventWindow2.afterExeNum;
+                            proState_ = eventWindow.afterExeNum;
                         }
                         refreshFlag_ = true;
-                        ap_.subEvent.RemoveElement(eventWindow2);
+                        ap_.subEvent.RemoveElement(eventWindow);
                     }
                     return GetMyNum();
                 }
@@ -153,34 +153,34 @@ namespace form
                         }
                     }
                     mainErrLine_ = 6;
-                    int num2 = ap_.player.stateList[5];
-                    if ((0 <= num2 && num2 <= 5) || 18 <= num2)
+                    int hour = ap_.player.stateList[5];
+                    if ((0 <= hour && hour <= 5) || 18 <= hour)
                     {
                         // The moon eases toward its target, 110592 here and -204800 below. Each
                         // frame closes 1/6 of the gap, or 1/12 on the way down. Example: a gap of
                         // 60000 moves it 10000.
-                        int num3 = 110592 - moonPos_.y;
+                        int gap = 110592 - moonPos_.y;
                         // A gap under 4096 snaps straight to the target. The integer division step
                         // would otherwise shrink to 0 for small gaps and never arrive.
-                        if (JMath.Abs(num3 / 4096) < 1)
+                        if (JMath.Abs(gap / 4096) < 1)
                         {
                             moonPos_.y = 110592;
                         }
                         else
                         {
-                            moonPos_.y += num3 / 6;
+                            moonPos_.y += gap / 6;
                         }
                     }
                     else
                     {
-                        int num4 = -204800 - moonPos_.y;
-                        if (JMath.Abs(num4 / 4096) < 1)
+                        int gap = -204800 - moonPos_.y;
+                        if (JMath.Abs(gap / 4096) < 1)
                         {
                             moonPos_.y = -204800;
                         }
                         else
                         {
-                            moonPos_.y += num4 / 12;
+                            moonPos_.y += gap / 12;
                         }
                     }
                     mainErrLine_ = 7;
@@ -242,30 +242,30 @@ namespace form
                         gc_.SetSoftLabel(LT("ｾｰﾌﾞ"), LT("ﾒﾆｭｰ"), null, null);
                         if (CanvasEx.GetKeyD(gc_, 4194304))
                         {
-                            Vector vector = new Vector();
-                            vector.AddElement(EventWindow.menuCreate);
-                            vector.AddElement(EventWindow.menuGoingOut);
-                            vector.AddElement(EventWindow.menuProblem);
-                            bool flag2 = false;
+                            Vector menu = new Vector();
+                            menu.AddElement(EventWindow.menuCreate);
+                            menu.AddElement(EventWindow.menuGoingOut);
+                            menu.AddElement(EventWindow.menuProblem);
+                            bool hasAssistantRoom = false;
                             // The assistant entry appears only if at least one room cell has
                             // attribute_ 4.
-                            for (int l = 0; l < ap_.room_.Length; l++)
+                            for (int i = 0; i < ap_.room_.Length; i++)
                             {
-                                for (int m = 0; m < ap_.room_[l].Length; m++)
+                                for (int j = 0; j < ap_.room_[i].Length; j++)
                                 {
-                                    if (ap_.room_[l][m].attribute_ == 4)
+                                    if (ap_.room_[i][j].attribute_ == 4)
                                     {
-                                        flag2 = true;
+                                        hasAssistantRoom = true;
                                     }
                                 }
                             }
-                            if (flag2)
+                            if (hasAssistantRoom)
                             {
-                                vector.AddElement(EventWindow.menuAssistant);
+                                menu.AddElement(EventWindow.menuAssistant);
                             }
-                            vector.AddElement(EventWindow.menuInfo);
-                            vector.AddElement(EventWindow.menuSystem);
-                            ap_.subEvent.AddElement(EventWindow.CreateMainMenu(-1, vector));
+                            menu.AddElement(EventWindow.menuInfo);
+                            menu.AddElement(EventWindow.menuSystem);
+                            ap_.subEvent.AddElement(EventWindow.CreateMainMenu(-1, menu));
                             // Opening a menu ends the frame, so no other input is handled on the
                             // same press.
                             return GetMyNum();
@@ -278,14 +278,14 @@ namespace form
                         mainErrLine_ = 11;
                         // Cycles 0..39, repeating every 40 frames.
                         arrowMoveCount2_ = (arrowMoveCount2_ + 1) % 40;
-                        bool flag3 = CursorPro();
+                        bool cursorMoved = CursorPro();
                         if (ap_.player.stateList[11] == 0)
                         {
                             // CursorPro still runs while stateList[11] is 0, but its result is
                             // ignored.
-                            flag3 = false;
+                            cursorMoved = false;
                         }
-                        if (flag3)
+                        if (cursorMoved)
                         {
                             // When CursorPro returns true, the camera drops back to free mode and
                             // the lock is cleared. The lock is then re-taken on the last
@@ -293,13 +293,13 @@ namespace form
                             ap_.cameraMode_ = 0;
                             ap_.subCurPos_.SetPos(int.MinValue, int.MinValue);
                             ap_.curLockHumanIndex_ = int.MinValue;
-                            for (int n = 0; n < ap_.human_.Size(); n++)
+                            for (int i = 0; i < ap_.human_.Size(); i++)
                             {
-                                Human human = (Human)ap_.human_.ElementAt(n);
+                                Human human = (Human)ap_.human_.ElementAt(i);
                                 if (ap_.player.actionState[3] == 1 && ap_.player.actionState[2] == 1 && human.actionState != 4 && human.moveWait_ <= 0 && human.HitCheck(ap_.mainCurPos_.x / 4096, ap_.mainCurPos_.y / 4096))
                                 {
                                     ap_.subCurPos_.Copy(human.GetPos());
-                                    ap_.curLockHumanIndex_ = n;
+                                    ap_.curLockHumanIndex_ = i;
                                 }
                             }
                         }
@@ -310,34 +310,34 @@ namespace form
                                 // In free camera mode a human under the cursor takes the lock. If
                                 // none is hit, the existing lock just keeps subCurPos_ on its
                                 // human.
-                                int num5 = int.MinValue;
-                                for (int num6 = 0; num6 < ap_.human_.Size(); num6++)
+                                int hitIndex = int.MinValue;
+                                for (int i = 0; i < ap_.human_.Size(); i++)
                                 {
-                                    Human human2 = (Human)ap_.human_.ElementAt(num6);
-                                    if (human2.moveWait_ <= 0 && human2.HitCheck(ap_.mainCurPos_.x / 4096, ap_.mainCurPos_.y / 4096))
+                                    Human human = (Human)ap_.human_.ElementAt(i);
+                                    if (human.moveWait_ <= 0 && human.HitCheck(ap_.mainCurPos_.x / 4096, ap_.mainCurPos_.y / 4096))
                                     {
-                                        ap_.subCurPos_.Copy(human2.GetPos());
-                                        num5 = num6;
+                                        ap_.subCurPos_.Copy(human.GetPos());
+                                        hitIndex = i;
                                     }
                                 }
-                                if (num5 != int.MinValue)
+                                if (hitIndex != int.MinValue)
                                 {
-                                    ap_.curLockHumanIndex_ = num5;
-                                    Human human3 = (Human)ap_.human_.ElementAt(num5);
-                                    ap_.subCurPos_.Copy(human3.GetPos());
+                                    ap_.curLockHumanIndex_ = hitIndex;
+                                    Human human = (Human)ap_.human_.ElementAt(hitIndex);
+                                    ap_.subCurPos_.Copy(human.GetPos());
                                 }
                                 else if (ap_.curLockHumanIndex_ != int.MinValue)
                                 {
-                                    Human human4 = (Human)ap_.human_.ElementAt(ap_.curLockHumanIndex_);
-                                    ap_.subCurPos_.Copy(human4.GetPos());
+                                    Human human = (Human)ap_.human_.ElementAt(ap_.curLockHumanIndex_);
+                                    ap_.subCurPos_.Copy(human.GetPos());
                                 }
                             }
                             if (ap_.cameraMode_ == 1)
                             {
                                 // Mode 1 indexes human_ directly by curLockHumanIndex_. Every path
                                 // that sets mode 1 sets the index first.
-                                Human human5 = (Human)ap_.human_.ElementAt(ap_.curLockHumanIndex_);
-                                ap_.subCurPos_.Copy(human5.GetPos());
+                                Human human = (Human)ap_.human_.ElementAt(ap_.curLockHumanIndex_);
+                                ap_.subCurPos_.Copy(human.GetPos());
                                 ap_.mainCurPos_.Copy(ap_.subCurPos_);
                             }
                         }
@@ -378,12 +378,12 @@ namespace form
                             }
                             else
                             {
-                                for (int num7 = 0; num7 < ap_.human_.Size(); num7++)
+                                for (int i = 0; i < ap_.human_.Size(); i++)
                                 {
-                                    Human human6 = (Human)ap_.human_.ElementAt(num7);
-                                    if (human6.assistantID_ == selectDesk_.deskRegistNum_)
+                                    Human human = (Human)ap_.human_.ElementAt(i);
+                                    if (human.assistantID_ == selectDesk_.deskRegistNum_)
                                     {
-                                        ap_.curLockHumanIndex_ = num7;
+                                        ap_.curLockHumanIndex_ = i;
                                     }
                                 }
                             }
@@ -401,12 +401,12 @@ namespace form
                             {
                                 playerHuman.SetSleepDown(true);
                             }
-                            for (int num8 = 0; num8 < ap_.human_.Size(); num8++)
+                            for (int i = 0; i < ap_.human_.Size(); i++)
                             {
-                                Human human8 = (Human)ap_.human_.ElementAt(num8);
-                                if (human8.GetDefType() == 1)
+                                Human human = (Human)ap_.human_.ElementAt(i);
+                                if (human.GetDefType() == 1)
                                 {
-                                    human8.SetRestDown(true);
+                                    human.SetRestDown(true);
                                 }
                             }
                         }
@@ -421,9 +421,9 @@ namespace form
                         {
                             if (ap_.player.createType_ == 2 || ap_.player.createType_ == 3)
                             {
-                                Publisher publisher2 = ap_.publishData_[(int)ap_.player.myRoad_][ap_.player.requestIndex_];
-                                Comic comic2 = ap_.GetComic((int)ap_.player.serialIndex_);
-                                ap_.subEvent.InsertElementAt(EventWindow.CreateAwardRace(-1, publisher2, comic2), 0);
+                                Publisher publisher = ap_.publishData_[ap_.player.myRoad_][ap_.player.requestIndex_];
+                                Comic comic = ap_.GetComic(ap_.player.serialIndex_);
+                                ap_.subEvent.InsertElementAt(EventWindow.CreateAwardRace(-1, publisher, comic), 0);
                                 return GetMyNum();
                             }
                         }
@@ -434,32 +434,32 @@ namespace form
                             // once and removes the menu if MainMenuDecide returns true.
                             if (touchSelectValue_ >= 0)
                             {
-                                Vector vector2 = new Vector();
-                                vector2.AddElement(EventWindow.menuCreate);
-                                vector2.AddElement(EventWindow.menuGoingOut);
-                                vector2.AddElement(EventWindow.menuProblem);
-                                bool flag4 = false;
-                                for (int num9 = 0; num9 < ap_.room_.Length; num9++)
+                                Vector menu = new Vector();
+                                menu.AddElement(EventWindow.menuCreate);
+                                menu.AddElement(EventWindow.menuGoingOut);
+                                menu.AddElement(EventWindow.menuProblem);
+                                bool hasAssistantRoom = false;
+                                for (int i = 0; i < ap_.room_.Length; i++)
                                 {
-                                    for (int num10 = 0; num10 < ap_.room_[num9].Length; num10++)
+                                    for (int j = 0; j < ap_.room_[i].Length; j++)
                                     {
-                                        if (ap_.room_[num9][num10].attribute_ == 4)
+                                        if (ap_.room_[i][j].attribute_ == 4)
                                         {
-                                            flag4 = true;
+                                            hasAssistantRoom = true;
                                         }
                                     }
                                 }
-                                if (flag4)
+                                if (hasAssistantRoom)
                                 {
-                                    vector2.AddElement(EventWindow.menuAssistant);
+                                    menu.AddElement(EventWindow.menuAssistant);
                                 }
-                                vector2.AddElement(EventWindow.menuInfo);
-                                vector2.AddElement(EventWindow.menuSystem);
-                                EventWindow eventWindow3 = EventWindow.CreateMainMenu(-1, vector2);
-                                ap_.subEvent.AddElement(eventWindow3);
-                                if (eventWindow3.MainMenuDecide(touchSelectValue_))
+                                menu.AddElement(EventWindow.menuInfo);
+                                menu.AddElement(EventWindow.menuSystem);
+                                EventWindow mainMenu = EventWindow.CreateMainMenu(-1, menu);
+                                ap_.subEvent.AddElement(mainMenu);
+                                if (mainMenu.MainMenuDecide(touchSelectValue_))
                                 {
-                                    ap_.subEvent.Remove(eventWindow3);
+                                    ap_.subEvent.Remove(mainMenu);
                                 }
                                 // Reset to -1 so one touch selection is acted on only once.
                                 touchSelectValue_ = -1;
@@ -477,14 +477,14 @@ namespace form
                                         // While locked in follow mode, the press acts on the
                                         // locked human only. Def type 0 is ignored, and others
                                         // offer dismissal only when the cursor is on them.
-                                        Human human10 = (Human)ap_.human_.ElementAt(ap_.curLockHumanIndex_);
-                                        if (human10.GetDefType() == 0)
+                                        Human human = (Human)ap_.human_.ElementAt(ap_.curLockHumanIndex_);
+                                        if (human.GetDefType() == 0)
                                         {
                                             return GetMyNum();
                                         }
-                                        if (human10.HitCheck(ap_.mainCurPos_.x / 4096, ap_.mainCurPos_.y / 4096))
+                                        if (human.HitCheck(ap_.mainCurPos_.x / 4096, ap_.mainCurPos_.y / 4096))
                                         {
-                                            ap_.subEvent.AddElement(EventWindow.CreateDismissAssistant(-1, human10.assistantID_));
+                                            ap_.subEvent.AddElement(EventWindow.CreateDismissAssistant(-1, human.assistantID_));
                                         }
                                         return GetMyNum();
                                     }
@@ -515,36 +515,36 @@ namespace form
                         }
                         else
                         {
-                            bool flag5 = false;
+                            bool centered = false;
                             if (ap_.cameraMode_ == 1)
                             {
                                 curLockHumanTime_++;
                                 // curLockHumanTime_ counts frames spent following a human. It
                                 // resets as soon as the camera is free.
-                                flag5 = GraphicsEx.CenterCamera(ap_.mainCamera_, ap_.subCurPos_, 240, 240, 1000, 10);
+                                centered = GraphicsEx.CenterCamera(ap_.mainCamera_, ap_.subCurPos_, 240, 240, 1000, 10);
                             }
                             else
                             {
                                 curLockHumanTime_ = 0;
                                 // Below 100, the free camera follows the cursor only when
-                                // focusCameraFlag_ is set. From 100 on, flag5 stays true, so the
+                                // focusCameraFlag_ is set. From 100 on, centered stays true, so the
                                 // count keeps rising.
                                 if (cursorInvisibleCount_ < 100)
                                 {
                                     if(focusCameraFlag_)
                                     {
-                                        flag5 = GraphicsEx.CenterCamera(ap_.mainCamera_, ap_.mainCurPos_, 240, 240, 200, 1);
+                                        centered = GraphicsEx.CenterCamera(ap_.mainCamera_, ap_.mainCurPos_, 240, 240, 200, 1);
                                     }
                                 }
                                 else
                                 {
-                                    flag5 = true;
+                                    centered = true;
                                 }
                             }
-                            // cursorInvisibleCount_ counts consecutive frames in which flag5 is
+                            // cursorInvisibleCount_ counts consecutive frames in which centered is
                             // true and CursorPro returned false. Any other frame resets it. A
                             // touch drag forces it to 999.
-                            if (flag5 && !flag3)
+                            if (centered && !cursorMoved)
                             {
                                 cursorInvisibleCount_++;
                             }
@@ -562,18 +562,18 @@ namespace form
                         // Only the first pop-up message is processed each frame.
                         if (0 < ap_.popUpMessage.Size())
                         {
-                            EventWindow eventWindow4 = (EventWindow)ap_.popUpMessage.ElementAt(0);
-                            if (eventWindow4.Process())
+                            EventWindow popUp = (EventWindow)ap_.popUpMessage.ElementAt(0);
+                            if (popUp.Process())
                             {
-                                ap_.popUpMessage.RemoveElement(eventWindow4);
+                                ap_.popUpMessage.RemoveElement(popUp);
                             }
                         }
                         mainErrLine_ = 16;
                         // Iterates backwards so that removing a finished icon does not skip the
                         // next one.
-                        for (int num11 = ap_.moveIcon_.Size() - 1; 0 <= num11; num11--)
+                        for (int i = ap_.moveIcon_.Size() - 1; 0 <= i; i--)
                         {
-                            ObjectBase objectBase = (ObjectBase)ap_.moveIcon_.ElementAt(num11);
+                            ObjectBase objectBase = (ObjectBase)ap_.moveIcon_.ElementAt(i);
                             if (objectBase.Process())
                             {
                                 ap_.moveIcon_.RemoveElement(objectBase);
@@ -596,13 +596,13 @@ namespace form
                             }
                         }
                         mainErrLine_ = 18;
-                        Vector roomAllObj2 = ap_.GetRoomAllObj();
-                        for (int num12 = 0; num12 < roomAllObj2.Size(); num12++)
+                        Vector allObj = ap_.GetRoomAllObj();
+                        for (int i = 0; i < allObj.Size(); i++)
                         {
-                            RoomObject roomObject2 = (RoomObject)roomAllObj2.ElementAt(num12);
-                            if (roomObject2.item_ != null)
+                            RoomObject roomObject = (RoomObject)allObj.ElementAt(i);
+                            if (roomObject.item_ != null)
                             {
-                                roomObject2.item_.Process();
+                                roomObject.item_.Process();
                             }
                         }
                         mainErrLine_ = 19;
@@ -614,8 +614,8 @@ namespace form
                             // else resets it to 0.
                             if (ap_.player.stateList[9] == 0 || ap_.player.stateList[9] == 2)
                             {
-                                Human playerHuman2 = ap_.GetPlayerHuman();
-                                if (playerHuman2.animState_ == 8 || playerHuman2.animState_ == 9 || playerHuman2.animState_ == 10 || playerHuman2.animState_ == 11)
+                                Human playerHuman = ap_.GetPlayerHuman();
+                                if (playerHuman.animState_ == 8 || playerHuman.animState_ == 9 || playerHuman.animState_ == 10 || playerHuman.animState_ == 11)
                                 {
                                     lifeRhythmCount_++;
                                 }
@@ -636,42 +636,42 @@ namespace form
                         mainErrLine_ = 21;
                         if (ap_.player.actionState[1] == 0 && ap_.player.stateList[14] == 0)
                         {
-                            bool flag6 = false;
-                            int num13 = 0;
+                            bool anyAssiMode = false;
+                            int assistantNum = 0;
                             // Index 0 is skipped when counting def type 1 humans.
-                            for (int num14 = 1; num14 < ap_.human_.Size(); num14++)
+                            for (int i = 1; i < ap_.human_.Size(); i++)
                             {
-                                Human human11 = (Human)ap_.human_.ElementAt(num14);
-                                if (human11.GetDefType() == 1)
+                                Human human = (Human)ap_.human_.ElementAt(i);
+                                if (human.GetDefType() == 1)
                                 {
-                                    num13++;
-                                    if (human11.assiMode_ != 0)
+                                    assistantNum++;
+                                    if (human.assiMode_ != 0)
                                     {
-                                        flag6 = true;
+                                        anyAssiMode = true;
                                     }
                                 }
                             }
                             // This runs once: stateList[14] is set to 1 before choosing. It needs
                             // at least one def type 1 human besides index 0, none of whom has a
                             // nonzero assiMode_.
-                            if (!flag6 && num13 != 0)
+                            if (!anyAssiMode && assistantNum != 0)
                             {
                                 ap_.player.stateList[14] = 1;
                                 if (1 < ap_.human_.Size())
                                 {
-                                    Human human12 = null;
+                                    Human pick = null;
                                     // Redraws until a nonzero index comes up, so human 0 is never
                                     // picked. The Size check above keeps a nonzero index possible.
                                     // The pick is not limited to def type 1 humans.
-                                    while (human12 == null)
+                                    while (pick == null)
                                     {
-                                        int num15 = CanvasEx.GetRandInt(gc_, ap_.human_.Size());
-                                        if (num15 != 0)
+                                        int index = CanvasEx.GetRandInt(gc_, ap_.human_.Size());
+                                        if (index != 0)
                                         {
-                                            human12 = (Human)ap_.human_.ElementAt(num15);
+                                            pick = (Human)ap_.human_.ElementAt(index);
                                         }
                                     }
-                                    human12.assiMode_ = 1;
+                                    pick.assiMode_ = 1;
                                 }
                             }
                         }
@@ -680,14 +680,14 @@ namespace form
                     // Number of simulation steps per frame: 1 normally, 2 when system setting 0 is
                     // 1, and 6 while the debug fast key is held. Everything in the loop below runs
                     // once per step.
-                    int num16 = 1;
+                    int steps = 1;
                     if (ap_.systemSettingInfo_[0] == 1)
                     {
-                        num16 = 2;
+                        steps = 2;
                     }
                     if (Config.DEBUG_FAST && canvas_.CheckKeyState(16))
                     {
-                        num16 = 6;
+                        steps = 6;
                     }
                     if (Config.DEBUG)
                     {
@@ -700,15 +700,13 @@ namespace form
                             SetScale(ap_.scale_ - 1);
                         }
                     }
-                    for (int num17 = 0; num17 < num16; num17++)
+                    for (int step = 0; step < steps; step++)
                     {
                         // The forward flags are cleared at the start of every step, so each step
                         // sees only its own clock ticks.
                         ap_.player.forwardMinuteFlag_ = false;
                         ap_.player.forwardHourFlag_ = false;
                         ap_.player.forwardMinuteFlag2_ = false;
-                        int num18 = 1;
-                        bool flag7 = false;
                         mainErrLine_ = 23;
                         if (ap_.workWindow_ != null)
                         {
@@ -743,7 +741,6 @@ namespace form
                             if (ap_.player.CheckSleepTime())
                             {
                                 Player.TimeHourWidth = 4;
-                                flag7 = true;
                             }
                             if (AppData.DEBUG_INFO && AppData.GetDebugFlag(26) && ap_.player.actionState[1] == 0)
                             {
@@ -753,24 +750,24 @@ namespace form
                         }
                         if (ap_.workWindow_ == null)
                         {
-                            for (int num19 = 0; num19 < ap_.human_.Size(); num19++)
+                            for (int i = 0; i < ap_.human_.Size(); i++)
                             {
-                                Human human13 = (Human)ap_.human_.ElementAt(num19);
+                                Human human = (Human)ap_.human_.ElementAt(i);
                                 // A parameter object is dropped as soon as its Process returns
                                 // true.
-                                if (human13.comicAddParamObj_ != null && human13.comicAddParamObj_.Process())
+                                if (human.comicAddParamObj_ != null && human.comicAddParamObj_.Process())
                                 {
-                                    human13.comicAddParamObj_ = null;
+                                    human.comicAddParamObj_ = null;
                                 }
                             }
                             if (ap_.player.actionState[1] == 0)
                             {
-                                for (int num20 = 0; num20 < ap_.comicList_.Size(); num20++)
+                                for (int i = 0; i < ap_.comicList_.Size(); i++)
                                 {
-                                    Comic comic3 = (Comic)ap_.comicList_.ElementAt(num20);
-                                    if (comic3.comicState_ == 1 || comic3.comicState_ == 12)
+                                    Comic comic = (Comic)ap_.comicList_.ElementAt(i);
+                                    if (comic.comicState_ == 1 || comic.comicState_ == 12)
                                     {
-                                        comic3.ParamPro();
+                                        comic.ParamPro();
                                     }
                                 }
                             }
@@ -778,61 +775,61 @@ namespace form
                         if (ap_.player.forwardClockFlag)
                         {
                             mainErrLine_ = 33;
-                            bool flag8 = false;
-                            for (int num21 = 0; num21 < ap_.human_.Size(); num21++)
+                            bool holdClock = false;
+                            for (int i = 0; i < ap_.human_.Size(); i++)
                             {
-                                Human human14 = (Human)ap_.human_.ElementAt(num21);
+                                Human human = (Human)ap_.human_.ElementAt(i);
                                 mainErrLine_ = 34;
-                                human14.FrmProcess();
+                                human.FrmProcess();
                                 mainErrLine_ = 35;
-                                if (human14.GetDefType() == 0)
+                                if (human.GetDefType() == 0)
                                 {
                                     // Only def type 0 humans can hold the clock. If there are
                                     // several, the last one's MoveProcess result decides.
-                                    flag8 = human14.MoveProcess();
+                                    holdClock = human.MoveProcess();
                                 }
                                 else
                                 {
-                                    human14.MoveProcess();
+                                    human.MoveProcess();
                                 }
                             }
                             mainErrLine_ = 36;
-                            Vector roomAllObj3 = ap_.GetRoomAllObj();
-                            for (int num22 = 0; num22 < roomAllObj3.Size(); num22++)
+                            Vector allObj = ap_.GetRoomAllObj();
+                            for (int i = 0; i < allObj.Size(); i++)
                             {
-                                RoomObject roomObject4 = (RoomObject)roomAllObj3.ElementAt(num22);
-                                roomObject4.Process();
+                                RoomObject roomObject = (RoomObject)allObj.ElementAt(i);
+                                roomObject.Process();
                             }
                             mainErrLine_ = 37;
-                            bool flag9 = true;
+                            bool paramsDone = true;
                             if (ap_.workWindow_ == null && ap_.player.actionState[1] == 0)
                             {
-                                Comic comic4 = null;
-                                for (int num23 = 0; num23 < ap_.comicList_.Size(); num23++)
+                                Comic drawing = null;
+                                for (int i = 0; i < ap_.comicList_.Size(); i++)
                                 {
-                                    Comic comic5 = (Comic)ap_.comicList_.ElementAt(num23);
-                                    if (comic5.comicState_ == 1 || comic5.comicState_ == 12)
+                                    Comic comic = (Comic)ap_.comicList_.ElementAt(i);
+                                    if (comic.comicState_ == 1 || comic.comicState_ == 12)
                                     {
-                                        comic4 = comic5;
+                                        drawing = comic;
                                     }
                                 }
-                                if (comic4 != null)
+                                if (drawing != null)
                                 {
-                                    int createNowPeriod_ = comic4.createNowPeriod_;
-                                    int createEndPeriod_ = comic4.createEndPeriod_;
+                                    int createNowPeriod_ = drawing.createNowPeriod_;
+                                    int createEndPeriod_ = drawing.createEndPeriod_;
                                     // Progress of the last comic in state 1 or 12, as a
                                     // percentage. Example: period 30 of 30 gives 100. At 100 or
                                     // more, the clock waits until no human still holds a
                                     // comicAddParamObj_.
-                                    int num24 = createNowPeriod_ * 100 / createEndPeriod_;
-                                    if (100 <= num24)
+                                    int progress = createNowPeriod_ * 100 / createEndPeriod_;
+                                    if (100 <= progress)
                                     {
-                                        for (int num25 = 0; num25 < ap_.human_.Size(); num25++)
+                                        for (int i = 0; i < ap_.human_.Size(); i++)
                                         {
-                                            Human human15 = (Human)ap_.human_.ElementAt(num25);
-                                            if (human15.comicAddParamObj_ != null)
+                                            Human human = (Human)ap_.human_.ElementAt(i);
+                                            if (human.comicAddParamObj_ != null)
                                             {
-                                                flag9 = false;
+                                                paramsDone = false;
                                             }
                                         }
                                     }
@@ -841,12 +838,12 @@ namespace form
                             mainErrLine_ = 38;
                             // ForwardClock is evaluated last, so a held clock does not advance at
                             // all for this step.
-                            if (!flag8 && flag9 && ap_.player.ForwardClock())
+                            if (!holdClock && paramsDone && ap_.player.ForwardClock())
                             {
                                 mainErrLine_ = 39;
-                                Human playerHuman3 = ap_.GetPlayerHuman();
-                                playerHuman3.ForwardClockProcess();
-                                if (ForwardClockProcess(num17))
+                                Human playerHuman = ap_.GetPlayerHuman();
+                                playerHuman.ForwardClockProcess();
+                                if (ForwardClockProcess(step))
                                 {
                                     return GetMyNum();
                                 }
@@ -855,21 +852,21 @@ namespace form
                             mainErrLine_ = 41;
                             if (ap_.workWindow_ == null)
                             {
-                                for (int num26 = 0; num26 < ap_.human_.Size(); num26++)
+                                for (int i = 0; i < ap_.human_.Size(); i++)
                                 {
-                                    Human human16 = (Human)ap_.human_.ElementAt(num26);
-                                    if (human16.GetDefType() == 1)
+                                    Human human = (Human)ap_.human_.ElementAt(i);
+                                    if (human.GetDefType() == 1)
                                     {
-                                        human16.ForwardClockProcess();
+                                        human.ForwardClockProcess();
                                     }
                                 }
                             }
                             mainErrLine_ = 42;
                         }
                         mainErrLine_ = 43;
-                        // The step index is passed as true only on the second step (num17 == 1). A
+                        // The step index is passed as true only on the second step (step == 1). A
                         // finished work window re-enables the clock.
-                        if (ap_.workWindow_ != null && ap_.workWindow_.Process(num17 == 1))
+                        if (ap_.workWindow_ != null && ap_.workWindow_.Process(step == 1))
                         {
                             ap_.workWindow_ = null;
                             ap_.player.forwardClockFlag = true;
@@ -883,48 +880,48 @@ namespace form
                     }
                     if (0 < ap_.comicList_.Size())
                     {
-                        for (int num27 = 0; num27 < ap_.comicList_.Size(); num27++)
+                        for (int i = 0; i < ap_.comicList_.Size(); i++)
                         {
-                            Comic comic6 = (Comic)ap_.comicList_.ElementAt(num27);
-                            if (ap_.player.netRank_.maxSaleNum_ < comic6.comicSaleAllNum_)
+                            Comic comic = (Comic)ap_.comicList_.ElementAt(i);
+                            if (ap_.player.netRank_.maxSaleNum_ < comic.comicSaleAllNum_)
                             {
-                                ap_.player.netRank_.maxSaleNum_ = comic6.comicSaleAllNum_;
+                                ap_.player.netRank_.maxSaleNum_ = comic.comicSaleAllNum_;
                             }
                         }
                     }
                     ap_.player.netRank_.comicRank_ = ap_.player.comicRank_;
-                    int num28 = 0;
+                    int openPlanNum = 0;
                     // Counts plan slots above index 0 whose openPlan_ value is 0 and whose plan
                     // attribute_ is 0.
-                    for (int num29 = 0; num29 < ap_.player.openPlan_.Length; num29++)
+                    for (int i = 0; i < ap_.player.openPlan_.Length; i++)
                     {
-                        if (num29 != 0 && ap_.player.openPlan_[num29] == 0 && ap_.planData_[num29].attribute_ == 0)
+                        if (i != 0 && ap_.player.openPlan_[i] == 0 && ap_.planData_[i].attribute_ == 0)
                         {
-                            num28++;
+                            openPlanNum++;
                         }
                     }
-                    ap_.player.netRank_.openPlanNum_ = num28;
+                    ap_.player.netRank_.openPlanNum_ = openPlanNum;
                     if (0 < ap_.comicList_.Size())
                     {
                         // The last comic's createID_ is used as the created-comic count. It is 0
                         // when the list is empty.
-                        Comic comic7 = (Comic)ap_.comicList_.LastElement();
-                        ap_.player.netRank_.createComicNum_ = comic7.createID_;
+                        Comic comic = (Comic)ap_.comicList_.LastElement();
+                        ap_.player.netRank_.createComicNum_ = comic.createID_;
                     }
                     else
                     {
                         ap_.player.netRank_.createComicNum_ = 0;
                     }
-                    int num30 = 0;
+                    int trophyNum = 0;
                     // Counts trophy slots whose openTrophy_ value is 0.
-                    for (int num31 = 0; num31 < ap_.player.openTrophy_.Length; num31++)
+                    for (int i = 0; i < ap_.player.openTrophy_.Length; i++)
                     {
-                        if (ap_.player.openTrophy_[num31] == 0)
+                        if (ap_.player.openTrophy_[i] == 0)
                         {
-                            num30++;
+                            trophyNum++;
                         }
                     }
-                    ap_.player.netRank_.winningBonus_ = num30;
+                    ap_.player.netRank_.winningBonus_ = trophyNum;
                     if (ap_.player.maxHaveMoney_ < ap_.player.haveMoney)
                     {
                         ap_.player.maxHaveMoney_ = ap_.player.haveMoney;
@@ -933,13 +930,13 @@ namespace form
                     meetingProduction_ = -1;
                     // The first comic in state 2, 19 or 9 re-arms the meeting every frame and
                     // cancels any reader countdown.
-                    for (int num32 = 0; num32 < ap_.comicList_.Size(); num32++)
+                    for (int i = 0; i < ap_.comicList_.Size(); i++)
                     {
-                        Comic comic8 = (Comic)ap_.comicList_.ElementAt(num32);
-                        if (comic8.comicState_ == 2 || comic8.comicState_ == 19 || comic8.comicState_ == 9)
+                        Comic comic = (Comic)ap_.comicList_.ElementAt(i);
+                        if (comic.comicState_ == 2 || comic.comicState_ == 19 || comic.comicState_ == 9)
                         {
                             meetingProduction_ = 2;
-                            meetingProductionType_ = num32;
+                            meetingProductionType_ = i;
                             readingProduction_ = -1;
                             break;
                         }
