@@ -26,17 +26,17 @@ namespace form
 			// The 240-pixel play area is centred, and the vertical centre is pushed down by half
 			// the top info bar. DynamicRender centres without that shift.
 			int h = (view_.GetGameHeight() - 240 + TOP_INFOBAR_SIZE) / 2;
-			DrawSky(g);
-			if (offscreenObject_ == null)
+			this.DrawSky(g);
+			if (this.offscreenObject_ == null)
 			{
 				// The offscreen is made once and then redrawn through DynamicRender.
-				offscreenObject_ = Offscreen.CreateOffscreen(DynamicRender, null, GetLayoutMethod, 0);
+				this.offscreenObject_ = Offscreen.CreateOffscreen(this.DynamicRender, null, this.GetLayoutMethod, 0);
 			}
 			// The source rectangle shrinks as scale_ grows, so the field zooms in. For example,
 			// with scale_ 200 a 480-wide view reads a 240-wide source and doubles it.
 			int ow = (int)(view_.GetGameWidth() * (100f / ap_.scale_));
 			int oh = (int)(view_.GetGameHeight() * (100f / ap_.scale_));
-			g.DrawScaledImage(offscreenObject_.Image, 0.0f, 0.0f, view_.GetGameWidth(), view_.GetGameHeight(), 0, 0, ow, oh);
+			g.DrawScaledImage(this.offscreenObject_.Image, 0.0f, 0.0f, view_.GetGameWidth(), view_.GetGameHeight(), 0, 0, ow, oh);
 			g.SetRenderMode(1, 255, 255);
 			GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(116), 0, 0);
 			// The render mode is reset so later images draw normally.
@@ -49,19 +49,19 @@ namespace form
 					ap_.FillScreen2(g, GraphicsEx.DEFAULT_COLOR_BLACK, 96);
 				}
 			}
-			if (moonMoveCount_ <= 0)
+			if (this.moonMoveCount_ <= 0)
 			{
-				moonMoveCount_++;
+				this.moonMoveCount_++;
 			}
 			// moonPos_ is kept at 4096 units per pixel. For example, 163840 puts the moon at x
 			// 40.
-			GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(2), moonPos_.x / 4096, moonPos_.y / 4096, 188, 34, 40, 24);
-			DrawUpInfoBar(g);
+			GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(2), this.moonPos_.x / 4096, this.moonPos_.y / 4096, 188, 34, 40, 24);
+			this.DrawUpInfoBar(g);
 			int newH = view_.GetGameHeight() - 240;
 			// The bottom info bar and the meeting and reader views draw relative to the bottom 240
 			// rows.
 			g.SetOrigin(x, newH);
-			DrawDownInfoBar(g);
+			this.DrawDownInfoBar(g);
 			if (ap_.subEvent.Size() == 0 && ap_.workWindow_ == null)
 			{
 				int plusX = 0;
@@ -76,34 +76,34 @@ namespace form
 					plusX = 1;
 				}
 				// A meeting takes priority over reading when both are active.
-				if (meetingProduction_ >= 0)
+				if (this.meetingProduction_ >= 0)
 				{
-					DrawMeeting(g, plusX);
+					this.DrawMeeting(g, plusX);
 				}
-				else if (readingProduction_ >= 0)
+				else if (this.readingProduction_ >= 0)
 				{
-					DrawReader(g, plusX);
+					this.DrawReader(g, plusX);
 				}
 			}
 			g.SetOrigin(x, y);
 			if (ap_.workWindow_ == null && ap_.subEvent.Size() == 0)
 			{
 				GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(109), surface.GameView.GetInstance().GetGameWidth() + 1 - 32, 64);
-				AddTouchListEx(4, surface.GameView.GetInstance().GetGameWidth() + 1 - 32, 64, 32, 30, 0x10019, TouchOption.Create(4));
+				this.AddTouchListEx(4, surface.GameView.GetInstance().GetGameWidth() + 1 - 32, 64, 32, 30, 0x10019, TouchOption.Create(4));
 				if (ap_.player.requestIndex_ != int.MinValue)
 				{
 					// int.MinValue means no current request, and it is checked before
 					// requestState_ is indexed.
 					if (ap_.player.requestState_[ap_.player.requestIndex_] == 1 || ap_.player.requestState_[ap_.player.requestIndex_] == 2)
 					{
-						if (CheckDeliveryOK())
+						if (this.CheckDeliveryOK())
 						{
 							GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(171), surface.GameView.GetInstance().GetGameWidth() + 1 - 86, 64);
-							AddTouchListEx(4, surface.GameView.GetInstance().GetGameWidth() + 1 - 86, 64, 46, 30, 0x1001d, TouchOption.Create(4));
+							this.AddTouchListEx(4, surface.GameView.GetInstance().GetGameWidth() + 1 - 86, 64, 46, 30, 0x1001d, TouchOption.Create(4));
 						}
 					}
 				}
-				if (readingProduction_ < 0 && meetingProduction_ < 0 && ap_.player.actionState[1] == 1)
+				if (this.readingProduction_ < 0 && this.meetingProduction_ < 0 && ap_.player.actionState[1] == 1)
 				{
 					if (ap_.player.createType_ != 2)
 					{
@@ -112,14 +112,14 @@ namespace form
 							GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(111), surface.GameView.GetInstance().GetGameWidth() / 2 - 54, surface.GameView.GetInstance().GetGameHeight() + 1 - 32 - 1);
 							g.SetColor(255, 255, 255);
 							GraphicsEx.DrawShadowString(g, MyFormBase.LT("\u307E\u3093\u304C\u3092\u63CF\u304F"), surface.GameView.GetInstance().GetGameWidth() / 2 - 54 + 28 - 1, surface.GameView.GetInstance().GetGameHeight() + 1 - 10, Graphics.GetColorOfRGB(24, 24, 24), Graphics.GetColorOfRGB(160, 160, 160));
-							AddTouchListEx(4, surface.GameView.GetInstance().GetGameWidth() / 2 - 54, surface.GameView.GetInstance().GetGameHeight() + 1 - 32, 108, 34, 0x1001a, TouchOption.Create(4));
+							this.AddTouchListEx(4, surface.GameView.GetInstance().GetGameWidth() / 2 - 54, surface.GameView.GetInstance().GetGameHeight() + 1 - 32, 108, 34, 0x1001a, TouchOption.Create(4));
 						}
 					}
 				}
 				if (ap_.player.createType_ == 2 || ap_.player.createType_ == 3)
 				{
 					GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(186), surface.GameView.GetInstance().GetGameWidth() + 1 - 32, 96);
-					AddTouchListEx(4, surface.GameView.GetInstance().GetGameWidth() + 1 - 32, 96, 32, 30, 0x1001e, TouchOption.Create(4));
+					this.AddTouchListEx(4, surface.GameView.GetInstance().GetGameWidth() + 1 - 32, 96, 32, 30, 0x1001e, TouchOption.Create(4));
 				}
 			}
 			bool hasAssistant = false;
@@ -159,7 +159,7 @@ namespace form
 				// Each button is a 40-pixel row of image 112. Its touch id carries the button's
 				// position in its low bits.
 				GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(112), 0, positionTop + btnSize * buttonCount, 0, i * 40, 30, btnSize);
-				AddTouchListEx(10, 0, positionTop + btnSize * buttonCount, 32, btnSize, 0x20000 | buttonCount, TouchOption.Create(4).Margin(0, 0, 0, 0));
+				this.AddTouchListEx(10, 0, positionTop + btnSize * buttonCount, 32, btnSize, 0x20000 | buttonCount, TouchOption.Create(4).Margin(0, 0, 0, 0));
 				buttonCount++;
 			}
 			if (ap_.player.stateList[13] > 0)
@@ -236,13 +236,13 @@ namespace form
 			}
 			// The autosave marker stays while the count is non-negative. Setting it to n shows it
 			// for n+1 frames.
-			if (autoSaveCount_ >= 0)
+			if (this.autoSaveCount_ >= 0)
 			{
-				autoSaveCount_--;
+				this.autoSaveCount_--;
 				GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(159), 0, TOP_INFOBAR_SIZE);
 			}
 			g.SetOrigin(w, h);
-			_drawRescueCar(g);
+			this._drawRescueCar(g);
 			// Only the first queued popup is drawn, and only while no sub-event is waiting.
 			if (0 < ap_.popUpMessage.Size() && ap_.subEvent.Size() <= 0)
 			{
@@ -268,11 +268,11 @@ namespace form
 			// drawn underneath.
 			if (ap_.workWindow_ == null && ap_.subEvent.Size() == 0)
 			{
-				AttachTouchList(g);
+				this.AttachTouchList(g);
 			}
 			// The touch list is cleared every frame, even when it was not attached. This way,
 			// areas added while a window is open never carry into a later frame.
-			ResetTouchList();
+			this.ResetTouchList();
 		}
 		
 		private bool DynamicRender(Graphics g, Offscreen offscreen)
@@ -282,7 +282,7 @@ namespace form
 			int w = (view_.GetGameWidth() - 240) / 2;
 			int h = (view_.GetGameHeight() - 240) / 2;
 			g.SetOrigin(w, h);
-			_draw(g, draw_);
+			this._draw(g, this.draw_);
 			g.SetOrigin(0, 0);
 			return true;
 		}
@@ -301,24 +301,24 @@ namespace form
 			if (0 < ap_.subEvent.Size())
 			{
 				EventWindow ew = (EventWindow)ap_.subEvent.ElementAt(0);
-				refreshFlag_ = ew.refreshBackImgFlag_;
+				this.refreshFlag_ = ew.refreshBackImgFlag_;
 				ew.refreshBackImgFlag_ = false;
 			}
-			refreshFlag_ = false;
+			this.refreshFlag_ = false;
 			// A failure inside DrawField is logged with errLine_ and swallowed, so the frame and
 			// the debug walk points still draw.
 			try
 			{
-				DrawField(g);
+				this.DrawField(g);
 			}
 			catch (Exception ex)
 			{
-				Log.Info("draw field err line=" + errLine_, null);
+				Log.Info("draw field err line=" + this.errLine_, null);
 				Log.Info(ex);
 			}
-			if (debugWalkPointMode)
+			if (this.debugWalkPointMode)
 			{
-				DrawAdjustWalkPoint(g);
+				this.DrawAdjustWalkPoint(g);
 			}
 		}
 	}
