@@ -66,8 +66,8 @@ namespace form {
 						if (ap_.ExeFixedEvent(28) || debugInfoFinish) {
 							// clearBonus_ must be set before ColHighScore runs, so that the
 							// stored high score includes it.
-							this.ap_.player.netRank_.clearBonus_ = 10000000;
-							this.ap_.player.netRank_.highScore = this.ap_.player.netRank_.ColHighScore();
+							ap_.player.netRank_.clearBonus_ = 10000000;
+							ap_.player.netRank_.highScore = ap_.player.netRank_.ColHighScore();
 
 							//次のプレーで利用するﾌﾗｸﾞをここで設定する。
 							ap_.systemGameModeClearFlag_[ap_.player.myRoad_] = 0;

@@ -297,30 +297,30 @@ namespace form
 
                     case 3: // wallLeft その2 z-sort上の描画プライオリティ上の関係でここに配置、はじめの描画はzIndexで上に持ってくる
                         // ここは壁の上の壁の剥がれにかかる飾りを一番下の壁の上にあらかじめ描画しておく
-                        int rooter = info[1] / 1000;
-                        int arraySub = info[1] % 1000;
-                        ap_.room_[rooter][arraySub].DrawWallLeft(g, false, true);
+                        int leftRow2 = info[1] / 1000;
+                        int leftCol2 = info[1] % 1000;
+                        ap_.room_[leftRow2][leftCol2].DrawWallLeft(g, false, true);
                         break;
 
                     case 4: // wallLeft その1
                         // ここは壁の上の壁の剥がれにかかる飾りを一番下の壁の上にあらかじめ描画しておく
-                        int ran = info[1] / 1000;
-                        int arraySub2 = info[1] % 1000;
-                        ap_.room_[ran][arraySub2].DrawWallLeft(g, false, false);
+                        int leftRow = info[1] / 1000;
+                        int leftCol = info[1] % 1000;
+                        ap_.room_[leftRow][leftCol].DrawWallLeft(g, false, false);
                         break;
 
                     case 1: // wallTop その1
-                        int roort = info[1] / 1000;
-                        int arraySubt = info[1] % 1000;
-                        if (ap_.room_[roort][arraySubt].DrawWallTop(g, false, true)) {
+                        int topRow = info[1] / 1000;
+                        int topCol = info[1] % 1000;
+                        if (ap_.room_[topRow][topCol].DrawWallTop(g, false, true)) {
                             wallCount++;
                         }
                         break;
 
                     case 2: // wallTop その2
-                        int roorn = info[1] / 1000;
-                        int arraySubn = info[1] % 1000;
-                        if (ap_.room_[roorn][arraySubn].DrawWallTop(g, false, false)) {
+                        int topRow2 = info[1] / 1000;
+                        int topCol2 = info[1] % 1000;
+                        if (ap_.room_[topRow2][topCol2].DrawWallTop(g, false, false)) {
                             wallCount++;
                         }
                         break;

@@ -19,7 +19,6 @@ namespace form
 			GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(2), 163, 26, 194, 163, 36, 16);
 			GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(2), 163, 45, 194, 179, 37, 16);
 			AppData.DrawNumImage(g, ap_.commonImg.GetImg(1), "" + ap_.player.physicalPoint_ / 10, 236, 28, 1, 54, 10, 12, 0, 4);
-			int[] totalParam = ap_.player.GetTotalParam();
 			if (ap_.player.actionState[1] == 0 && ap_.player.physicalPoint_ / 10 < 10 && ap_.subEvent.Size() == 0 && blink.BlinkCount())
 			{
 				GraphicsEx.DrawImageEx(g, ap_.commonImg.GetImg(113), 145, 26);
@@ -546,7 +545,7 @@ namespace form
 
 		private void ColMapBBox()
 		{
-			mapBBox.Set(2147483647, 2147483647, int.MinValue, int.MinValue);
+			mapBBox.Set(int.MaxValue, int.MaxValue, int.MinValue, int.MinValue);
 			for (int i = 0; i < ap_.room_.Length; i++)
 			{
 				for (int j = 0; j < ap_.room_[i].Length; j++)

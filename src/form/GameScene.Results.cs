@@ -729,15 +729,15 @@ namespace form
 						if(ap_.player.createType_ == 2 || ap_.player.createType_ == 3){
 							Comic com = ap_.GetComic(ap_.player.serialIndex_);
 							if(com.serialNum_ == 2){
-								int	serialNum = ((int[])com.rankHistory.ElementAt(0))[0];
+								int	firstRank = ((int[])com.rankHistory.ElementAt(0))[0];
 								int eventNo = -1;
-								if(16 <= serialNum){
+								if(16 <= firstRank){
 									eventNo = 23;
-								}else if(11 <= serialNum){
+								}else if(11 <= firstRank){
 									eventNo = 22;
-								}else if(6 <= serialNum){
+								}else if(6 <= firstRank){
 									eventNo = 21;
-								}else if(2 <= serialNum){
+								}else if(2 <= firstRank){
 									eventNo = 20;
 								}else{
 									eventNo = 19;
@@ -746,7 +746,7 @@ namespace form
 								//連絡きてるよん
 								string str = LT("こんにちは\n<0>の者です。",pub.name);
 								ap_.subEvent.AddElement(resource.EventWindow.CreatePopUpMessage(-1,pub.headID_,pub.bodyID_,str,1,0));
-								ap_.ExeFixedEvent(ap_.subEvent,eventNo,true,string.Empty+serialNum,com,pub);
+								ap_.ExeFixedEvent(ap_.subEvent,eventNo,true,string.Empty+firstRank,com,pub);
 							}
 						}
 					}
