@@ -156,7 +156,7 @@ namespace Tests
 		{
 			GameView v = TestGame.Quiet();
 			Run(v, 1);
-			var b = v.GetGraphics().GetCalls().First(c => c.image == 0x70);
+			var b = v.GetGraphics().GetCalls().First(c => c.image == 112);
 			v.Tap(b.x + 1, b.y + 1);
 			Run(v, 1);
 			Assert.Equal(EventWindow.TYPE_CREATE, TestGame.Top().GetWindowType());
@@ -166,7 +166,7 @@ namespace Tests
 			Ap.player.stateList[11] = 2;
 			Scene.MoveInit(2);
 			Run(v, 1);
-			var col = v.GetGraphics().GetCalls().Where(c => c.image == 0x70).ToList();
+			var col = v.GetGraphics().GetCalls().Where(c => c.image == 112).ToList();
 			Assert.Equal(6, col.Count);
 			v.Tap(col[3].x + 1, col[3].y + 1);
 			Run(v, 2);

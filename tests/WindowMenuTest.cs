@@ -386,7 +386,7 @@ namespace Tests
 		public void TapsPickAMenuRow()
 		{
 			GameView v = Game(0);
-			var left = v.GetGraphics().GetCalls().FindAll(c => c.kind == "image" && c.image == 0x70);
+			var left = v.GetGraphics().GetCalls().FindAll(c => c.kind == "image" && c.image == 112);
 			v.Tap(left[1].x + 2, left[1].y + 2);
 			v.Update();
 			Assert.Equal(EW.TYPE_GO_OUT_HOME, TopType);

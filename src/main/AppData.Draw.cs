@@ -52,8 +52,8 @@ namespace main
 		// scene sets the origin to. The window's top left becomes the offset for its contents.
 		public static void DrawWindow(Graphics g, int y, string title, int w, int h, int type, object icon, bool titleBar, bool closeMark)
 		{
-			int x = (0xf0 - w) / 2;
-			if (y == -1) y = (0xf0 - h) / 2;
+			int x = (240 - w) / 2;
+			if (y == -1) y = (240 - h) / 2;
 			GraphicsEx.SetOffsetPos(x, y);
 			g.SetColor(GraphicsEx.DEFAULT_COLOR_WHITE);
 			GraphicsEx.FillRectEx(g, 0, 0, w, h);

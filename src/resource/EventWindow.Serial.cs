@@ -267,7 +267,7 @@ namespace resource
 		private void DrawTitle(Graphics g)
 		{
 			// laid out in the 240 x 240 play area, as AppData.DrawWindow does
-			int w = 0xf0, h = 0xf0;
+			int w = 240, h = 240;
 			GraphicsEx.SetOffsetPos(0, 0);
 			ap_.FillScreen2(g, GraphicsEx.DEFAULT_COLOR_BLACK, 255);
 			g.SetColor(GraphicsEx.DEFAULT_COLOR_WHITE);
