@@ -230,9 +230,9 @@ namespace main
 
 		public long GetLookHighscore(int road) { return lookHighscore_[road]; }
 
-		private static string J<T>(T[] a) { return string.Join(",", a); }
+		private static string Join<T>(T[] a) { return string.Join(",", a); }
 
-		private static string J<T>(T[][] a) { return string.Join(";", a.Select(r => J(r))); }
+		private static string Join<T>(T[][] a) { return string.Join(";", a.Select(r => Join(r))); }
 
 		public void Save(bool auto)
 		{
@@ -240,17 +240,17 @@ namespace main
 			using (StreamWriter w = new StreamWriter(auto ? "autosave.txt" : "save.txt"))
 			{
 				w.WriteLine("money=" + p.haveMoney + "," + p.maxHaveMoney_ + "," + p.physicalPoint_);
-				w.WriteLine("state=" + J(p.stateList));
-				w.WriteLine("action=" + J(p.actionState));
+				w.WriteLine("state=" + Join(p.stateList));
+				w.WriteLine("action=" + Join(p.actionState));
 				w.WriteLine("work=" + p.createType_ + "," + p.requestIndex_ + "," + p.serialIndex_ + "," + p.myRoad_ + "," + p.gameAllDate_);
-				w.WriteLine("request=" + J(p.requestState_));
-				w.WriteLine("trophy=" + J(p.openTrophy_));
-				w.WriteLine("plan=" + J(p.openPlan_));
-				w.WriteLine("company=" + J(p.openCompany_));
-				w.WriteLine("assi=" + J(p.openAssi_));
-				w.WriteLine("event=" + J(fixedEventFlag_));
+				w.WriteLine("request=" + Join(p.requestState_));
+				w.WriteLine("trophy=" + Join(p.openTrophy_));
+				w.WriteLine("plan=" + Join(p.openPlan_));
+				w.WriteLine("company=" + Join(p.openCompany_));
+				w.WriteLine("assi=" + Join(p.openAssi_));
+				w.WriteLine("event=" + Join(fixedEventFlag_));
 				w.WriteLine("rank=" + p.comicRank_);
-				w.WriteLine("skill=" + J(p.skillState));
+				w.WriteLine("skill=" + Join(p.skillState));
 				foreach (Publisher pub in publishData_.SelectMany(r => r))
 				{
 					w.WriteLine("publisher=" + pub.ID + "," + pub.confidence_ + "," + pub.deadLine_ + "," + pub.deadLinePlus_ + "," + pub.serialAutoDenial_ + "," + pub.readOneAutoDenial_);
@@ -258,7 +258,7 @@ namespace main
 				for (int i = 0; i < human_.Size(); i++)
 				{
 					Human h = (Human)human_.ElementAt(i);
-					if (h.GetDefType() == 1) w.WriteLine("assistant=" + h.assistantID_ + "," + assiData_[h.assistantID_].Lv_ + "," + assiData_[h.assistantID_].pay_ + "," + J(assiData_[h.assistantID_].param_));
+					if (h.GetDefType() == 1) w.WriteLine("assistant=" + h.assistantID_ + "," + assiData_[h.assistantID_].Lv_ + "," + assiData_[h.assistantID_].pay_ + "," + Join(assiData_[h.assistantID_].param_));
 				}
 				Vector objs = GetRoomAllObj();
 				for (int i = 0; i < objs.Size(); i++)
@@ -269,7 +269,7 @@ namespace main
 				for (int i = 0; i < comicList_.Size(); i++)
 				{
 					Comic c = (Comic)comicList_.ElementAt(i);
-					w.WriteLine("comic=" + c.createID_ + "," + c.comicState_ + "," + c.publisherIndex_ + "," + c.serialNum_ + "," + c.comicSaleAllNum_ + "," + c.setting_[1] + "," + c.setting_[2] + "," + J(c.param_));
+					w.WriteLine("comic=" + c.createID_ + "," + c.comicState_ + "," + c.publisherIndex_ + "," + c.serialNum_ + "," + c.comicSaleAllNum_ + "," + c.setting_[1] + "," + c.setting_[2] + "," + Join(c.param_));
 				}
 			}
 		}
@@ -278,17 +278,17 @@ namespace main
 		{
 			using (StreamWriter w = new StreamWriter("setting.txt"))
 			{
-				w.WriteLine("system=" + J(systemSettingInfo_));
-				w.WriteLine("clear=" + J(systemGameModeClearFlag_));
+				w.WriteLine("system=" + Join(systemSettingInfo_));
+				w.WriteLine("clear=" + Join(systemGameModeClearFlag_));
 				w.WriteLine("dogeza=" + systemLoadDOGEZAFlag_);
-				w.WriteLine("highscore=" + J(localHighscore_));
-				w.WriteLine("theme=" + J(nextGameComicTheme_));
-				w.WriteLine("stage=" + J(nextGameComicStage_));
-				w.WriteLine("combi=" + J(nextGameComicCombiFirstFlag_));
-				w.WriteLine("plan=" + J(nextGameOpenPlan_));
-				w.WriteLine("objLv=" + J(nextGameObjeLv_));
-				w.WriteLine("assiParam=" + J(nextGameAssiParam));
-				w.WriteLine("assiLv=" + J(nextGameAssiLv));
+				w.WriteLine("highscore=" + Join(localHighscore_));
+				w.WriteLine("theme=" + Join(nextGameComicTheme_));
+				w.WriteLine("stage=" + Join(nextGameComicStage_));
+				w.WriteLine("combi=" + Join(nextGameComicCombiFirstFlag_));
+				w.WriteLine("plan=" + Join(nextGameOpenPlan_));
+				w.WriteLine("objLv=" + Join(nextGameObjeLv_));
+				w.WriteLine("assiParam=" + Join(nextGameAssiParam));
+				w.WriteLine("assiLv=" + Join(nextGameAssiLv));
 			}
 		}
 	}
